@@ -1,11 +1,8 @@
-namespace SelroLia.Nesting.Data
+namespace SelroLia.Nesting.Data.Approximation
 {
-    public class Approximation
-    {
         /// <summary>
         /// Takes two parallel coordinate arrays and a tolerance; what the returned array holds is
         /// left to the implementing method.
         /// </summary>
         public delegate double[] ArcApproximation(double[] ptx, double[] pty, double accuracy);
-    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Serialization;
 
 namespace SelroLia.Nesting.Data
 {
@@ -7,9 +8,10 @@ namespace SelroLia.Nesting.Data
 	/// this instance in place.
 	/// </summary>
 	[Serializable]
+	[XmlInclude(typeof(SegmentAuxLine))]
 	public abstract class AuxLine
 	{
-		public AuxLineStyle Style = null;
+		public AuxLineStyle Style;
 		public uint TfId = 0;
 		public string LayerName;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Serialization;
 
 namespace SelroLia.Nesting.Data
 {
@@ -6,9 +7,11 @@ namespace SelroLia.Nesting.Data
 	/// Base for helper text on a layout, mirroring AuxLine.
 	/// </summary>
 	[Serializable]
+	[XmlInclude(typeof(LineAuxText))]
+	[XmlInclude(typeof(ParagraphAuxText))]
 	public abstract class AuxText
 	{
-		public AuxTextStyle Style = null;
+		public AuxTextStyle Style;
 		public uint TfId = 0;
 		public string LayerName;
 

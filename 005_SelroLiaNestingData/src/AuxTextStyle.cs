@@ -14,6 +14,7 @@ namespace SelroLia.Nesting.Data
         public bool Bold;
         public bool ClearBackGround;
         public double LineInterval;
+        public bool UsePageSubStyle;
 
         /// <summary>
         /// The stored numbers begin at 0 here, while VerticalAlignment begins at 1.

@@ -1,12 +1,16 @@
 using System;
+using System.Xml.Serialization;
 
 namespace SelroLia.Nesting.Data
 {
 	[Serializable]
+	[XmlInclude(typeof(FigureContour))]
+	[XmlInclude(typeof(CircleContour))]
+	[XmlInclude(typeof(RectangularContour))]
 	public abstract class Contour
 	{
 		[Serializable]
-		public enum OrientationType { Positive, Negative };
+		public enum OrientationType { Counterclockwise, Clockwise };
 		public OrientationType Orientation { get; set; }
 
 		public abstract bool IsRectangle();

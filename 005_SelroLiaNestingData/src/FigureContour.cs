@@ -86,8 +86,8 @@ namespace SelroLia.Nesting.Data
                 throw new ArgumentNullException("r", "Null rectangular contour.");
             }
 
-            // A Rect gives no orientation, so the outline is marked positive.
-            Orientation = OrientationType.Positive;
+            // A Rect gives no orientation, so the outline is marked as an outer one.
+            Orientation = OrientationType.Counterclockwise;
 
             var p1 = new Point(r.LeftBottom);
             var p2 = new Point(r.Right, r.Bottom);
@@ -232,7 +232,7 @@ namespace SelroLia.Nesting.Data
             }
 
             bool inverse = tr.IsImproper();
-            var result = new FigureContour();
+            var result = new FigureContour { _isRectangle = _isRectangle };
             foreach (ContourObject c in Objects)
             {
                 ContourObject to = null;
@@ -318,12 +318,12 @@ namespace SelroLia.Nesting.Data
         }
 
         /// <summary>
-        /// The clone gets deep copies of the elements, but Orientation and the rectangle flag are
-        /// not copied here.
+        /// The clone gets deep copies of the elements and the rectangle flag; Orientation is copied
+        /// by the base class.
         /// </summary>
         protected override Contour doClone()
         {
-            var cl = new FigureContour();
+            var cl = new FigureContour { _isRectangle = _isRectangle };
 
             foreach (var o in Objects)
             {

@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using SelroLia.Nesting.Data;
 using Point = SelroLia.Nesting.Data.Point;
+using Size = System.Drawing.Size;
 
 namespace SelroLia.Nesting.Graphics
 {
@@ -259,16 +260,16 @@ namespace SelroLia.Nesting.Graphics
             {
                 var segmentLine = line as SegmentAuxLine;
                 var style = line.Style;
-                // A style width of 99999 falls back to 0.25 for solid lines and 0.1 for every
+                // A style width of 99999 falls back to 0.25 for thick lines and 0.1 for every
                 // other pattern. The result is then scaled by 7 before the pen width is divided by
                 // the scale.
-                float width = (float)(style.Width == 99999 ? (style.LinePattern == AuxLineStyle.Pattern.Solid) ? 0.25 : 0.1 : style.Width);
+                float width = (float)(style.Width == 99999 ? (style.LinePattern == AuxLineStyle.Pattern.Thick) ? 0.25 : 0.1 : style.Width);
                 width *= 7;
-                if (line.Style.LinePattern == AuxLineStyle.Pattern.Solid)
+                if (line.Style.LinePattern == AuxLineStyle.Pattern.Thick)
                     DrawLineWithUnscaledBorder(segmentLine.Begin, segmentLine.End, line.Style.Color.GetSystemColor(), width);
-                else if (line.Style.LinePattern == AuxLineStyle.Pattern.Dot)
+                else if (line.Style.LinePattern == AuxLineStyle.Pattern.Thin)
                     DrawLineWithUnscaledBorder(segmentLine.Begin, segmentLine.End, line.Style.Color.GetSystemColor(), width);
-                else if (line.Style.LinePattern == AuxLineStyle.Pattern.Dash)
+                else if (line.Style.LinePattern == AuxLineStyle.Pattern.Dashed)
                 {
                     var dashes = new List<float>();
                     // Dash lengths are scaled by 10. A visible length of 0 becomes 1, because GDI+
@@ -339,8 +340,7 @@ namespace SelroLia.Nesting.Graphics
             // End is added so the curve reaches the segment end, because the loop stops at the
             // last crest.
             points.Add((PointF)segmentLine.End);
-            // This pen width is not divided by the scale, unlike the other aux line styles.
-            using (var pen = new Pen(segmentLine.Style.Color.GetSystemColor(), width))
+            using (var pen = new Pen(segmentLine.Style.Color.GetSystemColor(), width / _scale))
                 _graphics.DrawCurve(pen, points.ToArray());
         }
 
@@ -374,13 +374,13 @@ namespace SelroLia.Nesting.Graphics
             switch (auxText.Style.HorAlignment)
             {
                 case AuxTextStyle.HorisontalAlignment.Left:
-                case AuxTextStyle.HorisontalAlignment.Right_Down:
-                case AuxTextStyle.HorisontalAlignment.Left_Down:
+                case AuxTextStyle.HorisontalAlignment.Full:
+                case AuxTextStyle.HorisontalAlignment.LeftCenter:
                     stringFormat.Alignment = StringAlignment.Near; break;
                 case AuxTextStyle.HorisontalAlignment.Center:
                     stringFormat.Alignment = StringAlignment.Center; break;
                 case AuxTextStyle.HorisontalAlignment.Right:
-                case AuxTextStyle.HorisontalAlignment.Left_Up:
+                case AuxTextStyle.HorisontalAlignment.RightCenter:
                     stringFormat.Alignment = StringAlignment.Far; break;
             }
             var font = new Font(fontName, (float)fontHeight, style);
@@ -421,12 +421,12 @@ namespace SelroLia.Nesting.Graphics
                 switch (auxText.Style.VertAlignment)
                 {
                     case AuxTextStyle.VerticalAlignment.Top:
-                    case AuxTextStyle.VerticalAlignment.Down_Left:
+                    case AuxTextStyle.VerticalAlignment.UpperLine:
                         stringFormat.LineAlignment = StringAlignment.Near; break;
-                    case AuxTextStyle.VerticalAlignment.Middle:
+                    case AuxTextStyle.VerticalAlignment.Center:
                         stringFormat.LineAlignment = StringAlignment.Center; break;
                     case AuxTextStyle.VerticalAlignment.Bottom:
-                    case AuxTextStyle.VerticalAlignment.Baseline:
+                    case AuxTextStyle.VerticalAlignment.Default:
                         stringFormat.LineAlignment = StringAlignment.Far; break;
                 }
 

@@ -50,7 +50,7 @@ public static class ClipperProfileCache {
 
                 var clipperTranslationPoint = ClipperLibConverter.ConvertToClipperPoint(totalTranslate);
                 var clipperPolygons = pObj.ClipperProfile
-                    .Select(inner => inner.Select(point => point + clipperTranslationPoint).ToList())
+                    .Select(inner => inner.Select(point => new IntPoint(point.X + clipperTranslationPoint.X, point.Y + clipperTranslationPoint.Y)).ToList())
                     .ToList();
                 // Stores the child's full transformation list so its own children can use it as
                 // their prefix.

@@ -28,7 +28,7 @@ namespace SelroLia.Nesting.GeometricTools {
         ) {
             Profile offsettedProfile = new(false);
             foreach (Contour contour in A.Contours) {
-                if (contour.Orientation == Contour.OrientationType.Outer) {
+                if (contour.Orientation == Contour.OrientationType.Counterclockwise) {
                     var offsetCn = new ClipperOffset();
                     offsetCn.AddPath(ClipperLibConverter.ConvertNestingContour(contour), JoinType.jtRound, EndType.etClosedPolygon);
                     var result = new List<List<IntPoint>>();

@@ -18,13 +18,13 @@ namespace SelroLia.Nesting.GeometricTools {
         static PartDefinition.Simplification Convert(Method m) {
             switch (m) {
                 case Method.ByLines:
-                    return PartDefinition.Simplification.Line;
+                    return PartDefinition.Simplification.Segments;
                 case Method.ByArcs:
                     return PartDefinition.Simplification.Arcs;
                 case Method.ByRect:
                     return PartDefinition.Simplification.Rect;
                 default:
-                    return PartDefinition.Simplification.Original;
+                    return PartDefinition.Simplification.None;
             }
         }
 
@@ -132,6 +132,7 @@ namespace SelroLia.Nesting.GeometricTools {
 
             for (int i = 0; i < vertecies.Count; i++) {
                 Point A = vertecies[i];
+                bool split = false;
                 for (int j = i + 2; j < vertecies.Count; j++) {
                     Point B = vertecies[j];
                     bool FitsToSegment = true;
@@ -143,9 +144,13 @@ namespace SelroLia.Nesting.GeometricTools {
                         // plus the loop's ++i, restarts the search from that vertex.
                         vertex.Add(vertecies[j - 1]);
                         i = j - 2;
+                        split = true;
                         break;
                     }
                 }
+                // Every vertex after A fits the chord to the last vertex, which closes the run.
+                if (!split)
+                    break;
             }
             vertex.Add(vertecies.Last());
             List<ContourLine> outLines = new List<ContourLine>(vertex.Count);

@@ -13,7 +13,7 @@ namespace SelroLia.Nesting.AnyShape
 	/// run settings, starts the optimisation and hands back the layouts gathered when the engine
 	/// reports it has finished.
 	/// </summary>
-	public class AnyShapeExchange
+	public class AnyShapeExchange : INestingLibAdapter
 	{
 		private readonly Action _onProgressCallback;
 		private readonly Action _onFinishCallback;
@@ -89,26 +89,26 @@ namespace SelroLia.Nesting.AnyShape
 			// engine's corner unchanged.
 			switch (figureParams.StartFrom)
 			{
-				case FigureNestingParameters.StartingCorner.UpperLeft:
+				case FigureNestingParameters.StartingCorner.LeftTop:
 					_anyObj.OptimizationStartingCorner = 0;
 					break;
-				case FigureNestingParameters.StartingCorner.LowerRight:
+				case FigureNestingParameters.StartingCorner.RightBottom:
 					_anyObj.OptimizationStartingCorner = 3;
 					break;
-				case FigureNestingParameters.StartingCorner.LowerLeft:
+				case FigureNestingParameters.StartingCorner.LeftBottom:
 					_anyObj.OptimizationStartingCorner = 1;
 					break;
-				case FigureNestingParameters.StartingCorner.UpperRight:
+				case FigureNestingParameters.StartingCorner.RightTop:
 					_anyObj.OptimizationStartingCorner = 2;
 					break;
 			}
 			// An unlisted direction sends nothing, so the engine keeps its current direction.
 			switch (figureParams.Direction)
 			{
-				case FigureNestingParameters.NestingDirection.Horizontal:
+				case FigureNestingParameters.NestingDirection.DirectionX:
 					_anyObj.OptimizationStartingDirection = 0;
 					break;
-				case FigureNestingParameters.NestingDirection.Vertical:
+				case FigureNestingParameters.NestingDirection.DirectionY:
 					_anyObj.OptimizationStartingDirection = 1;
 					break;
 			}

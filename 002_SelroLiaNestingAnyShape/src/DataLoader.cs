@@ -261,7 +261,7 @@ namespace SelroLia.Nesting.AnyShape
 
             foreach( var cont in figureProfile.Contours ) //no circles only
             {
-                if( cont.Orientation == Contour.OrientationType.Outer )
+                if( cont.Orientation == Contour.OrientationType.Counterclockwise )
                     BeginNonCirclePart( partIndex, cont, partParams, partDef.GetProfileHolesNumber() );
             }
 
@@ -269,7 +269,7 @@ namespace SelroLia.Nesting.AnyShape
             int holeIndex = 0;
             foreach( var cont in figureProfile.Contours )
             {
-                if( cont.Orientation == Contour.OrientationType.Inner )
+                if( cont.Orientation == Contour.OrientationType.Clockwise )
                 {
                     LoadPartHole( partIndex, holeIndex, cont, partParams.PartInPart );
                     holeIndex++;
@@ -368,7 +368,7 @@ namespace SelroLia.Nesting.AnyShape
             //found outer
             foreach( Contour cont in contourProfile.Contours )
             {
-                if( cont.Orientation == Contour.OrientationType.Outer )
+                if( cont.Orientation == Contour.OrientationType.Counterclockwise )
                 {
                     // The margin has already been applied by offsetting the profile inward, so 0
                     // is passed here.
@@ -381,7 +381,7 @@ namespace SelroLia.Nesting.AnyShape
             int holeIndex = 0;
             foreach( Contour cont in contourProfile.Contours )
             {
-                if( cont.Orientation == Contour.OrientationType.Inner )
+                if( cont.Orientation == Contour.OrientationType.Clockwise )
                 {
                     LoadSheetHole( stockIndex, holeIndex, cont, 0 /*offset can't the in AnyShape*/ );
                     holeIndex++;

@@ -52,14 +52,14 @@ namespace SelroLia.Nesting.Core
                 throw new ArgumentException("Invalid or null project.");
             }
 
-            if (project.FigureParams.CalcLibrary == FigureNestingParameters.CalculationLibrary.AnyShapeNest)
+            if (project.FigureParams.CalcLibrary == FigureNestingParameters.CalculationLibrary.NestLib)
             {
                 _nestingLibAdapter = new NestLib.NestLibAdapter(OnProgress, OnFinish);
             }
-            else if (project.FigureParams.CalcLibrary == FigureNestingParameters.CalculationLibrary.SelroLiaNesting)
+            else if (project.FigureParams.CalcLibrary == FigureNestingParameters.CalculationLibrary.AnyShape)
             {
 
-                _nestingLibAdapter = new SelroLia.Nesting.AnyShape.AnyShapeLibAdapter(OnProgress, OnFinish);
+                _nestingLibAdapter = new SelroLia.Nesting.AnyShape.AnyShapeExchange(OnProgress, OnFinish);
             } else
             {
                 return;

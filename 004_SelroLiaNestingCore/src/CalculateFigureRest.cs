@@ -32,7 +32,7 @@ namespace SelroLia.Nesting.Core
                 layout.Sheet.GetProfile(), 
                 parts4rests, 
                 project.FigureParams.GetCutterDiameter())
-                .Select(x => ProfileSimplifier.Simplify(x, ProfileSimplifier.Method.OneDeviationAcum, 0.001))
+                .Select(x => ProfileSimplifier.Simplify(x, ProfileSimplifier.Method.ByLines, 0.001))
                 .Select(x => new SheetFigureRest(x, Area.Calculate(x), layout.SheetMaterial, project.FigureParams.RestMinimalArea)).ToList();
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SelroLia.Nesting.Data;
 
 namespace SelroLia.Nesting.Core
@@ -18,7 +19,8 @@ namespace SelroLia.Nesting.Core
 
             foreach (NestingResult result in project.Results)
             {
-                foreach (SheetLayout layout in result.Layouts)
+                // FigureRests stays null on layouts calculated without rests.
+                foreach (SheetLayout layout in result.Layouts.Where(x => x.FigureRests != null))
                 {
                     foreach (SheetFigureRest rest in layout.FigureRests)
                     {

@@ -38,7 +38,7 @@ namespace SelroLia.Nesting.Core
                 _sheets.Add(sheet.Clone());
             }
 
-            if (_type == ProjectNestingType.GuillotineRectangularNesting)
+            if (_type == ProjectNestingType.GuillotineCutting)
             {
                 _defects = new List<Defect>(project.Defects.Count);
                 foreach (Defect defect in project.GetDefects())

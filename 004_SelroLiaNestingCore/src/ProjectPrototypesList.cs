@@ -42,17 +42,17 @@ namespace SelroLia.Nesting.Core
                     }
                     else
                     {
-                        return new Project(ProjectNestingType.LinearNesting);
+                        return new Project(ProjectNestingType.LinearCutting);
                     }
                 }
                 else
                 {
-                    return new Project(ProjectNestingType.LinearNesting);
+                    return new Project(ProjectNestingType.LinearCutting);
                 }
             }
             else
             {
-                return new Project(ProjectNestingType.LinearNesting);
+                return new Project(ProjectNestingType.LinearCutting);
             }
         }
 
@@ -75,17 +75,17 @@ namespace SelroLia.Nesting.Core
                     }
                     else
                     {
-                        return new Project(ProjectNestingType.GuillotineRectangularNesting);
+                        return new Project(ProjectNestingType.GuillotineCutting);
                     }
                 }
                 else
                 {
-                    return new Project(ProjectNestingType.GuillotineRectangularNesting);
+                    return new Project(ProjectNestingType.GuillotineCutting);
                 }
             }
             else
             {
-                return new Project(ProjectNestingType.GuillotineRectangularNesting);
+                return new Project(ProjectNestingType.GuillotineCutting);
             }
         }
 
@@ -108,17 +108,17 @@ namespace SelroLia.Nesting.Core
                     }
                     else
                     {
-                        return new Project(ProjectNestingType.FigureNesting);
+                        return new Project(ProjectNestingType.FigureCutting);
                     }
                 }
                 else
                 {
-                    return new Project(ProjectNestingType.FigureNesting);
+                    return new Project(ProjectNestingType.FigureCutting);
                 }
             }
             else
             {
-                return new Project(ProjectNestingType.FigureNesting);
+                return new Project(ProjectNestingType.FigureCutting);
             }
         }
     }

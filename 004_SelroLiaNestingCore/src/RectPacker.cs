@@ -624,10 +624,11 @@ namespace SelroLia.Nesting.Core
                         }
                     }
 
-                    // newI holds only the result of the last split. The item is dropped if that
-                    // split succeeded or if its area became zero; new items added at the end are
-                    // also checked against the same defect later in this loop.
-                    if (newI != null || sheetItem.GetRect().Area == 0)
+                    // What is left of the item after the splits lies on the defect. The item is
+                    // dropped if the last split succeeded, if its area became zero, or if it still
+                    // overlaps the defect (a defect sticking out of the free area); new items added
+                    // at the end are also checked against the same defect later in this loop.
+                    if (newI != null || sheetItem.GetRect().Area == 0 || sheetItem.GetRect().Intersect(defR, false))
                     {
                         // Индекс длолжен совпадать с елементом расстановки, т.к.
                         // он ранее получен в том же цикле

@@ -158,7 +158,7 @@ namespace SelroLia.Nesting.NestLib
         void LoadContour(Contour contour)
         {
             // Clockwise contours are sent as holes and all others as outer boundaries.
-            using (new ClosedProfileInputScope(contour.Orientation == OrientationType.CLOCKWISE))
+            using (new ClosedProfileInputScope(contour.Orientation == OrientationType.Clockwise))
             {
                 if (contour is CircleContour circle)
                     ReturnCode = GeometryUtil.NDwgAddCircle(circle.Center.X, circle.Center.Y, circle.Radius);
@@ -201,13 +201,13 @@ namespace SelroLia.Nesting.NestLib
         {
             switch (originalCorner)
             {
-                case FigureNestingParameters.StartingCorner.UpperLeft:
+                case FigureNestingParameters.StartingCorner.LeftTop:
                     return NestStartCorner.CORNER_UPPER_LEFT;
-                case FigureNestingParameters.StartingCorner.UpperRight:
+                case FigureNestingParameters.StartingCorner.RightTop:
                     return NestStartCorner.CORNER_UPPER_RIGHT;
-                case FigureNestingParameters.StartingCorner.LowerLeft:
+                case FigureNestingParameters.StartingCorner.LeftBottom:
                     return NestStartCorner.CORNER_LOWER_LEFT;
-                case FigureNestingParameters.StartingCorner.LowerRight:
+                case FigureNestingParameters.StartingCorner.RightBottom:
                     return NestStartCorner.CORNER_LOWER_RIGHT;
                 default:
                     throw new NotSupportedException();
@@ -218,9 +218,9 @@ namespace SelroLia.Nesting.NestLib
         {
             switch (originalDirection)
             {
-                case FigureNestingParameters.NestingDirection.Vertical:
+                case FigureNestingParameters.NestingDirection.DirectionY:
                     return NestingDirection.Y_DIRN;
-                case FigureNestingParameters.NestingDirection.Horizontal:
+                case FigureNestingParameters.NestingDirection.DirectionX:
                     return NestingDirection.X_DIRN;
                 default:
                     throw new NotSupportedException();

@@ -26,9 +26,9 @@ namespace SelroLia.Nesting.CAD
 				// Left2 and Right2 exist only for line text. They have no case in
 				// ConvertToParagraphTextAlignment, so they fall back to Left there.
 				case TextHorizontalAlignment.Left2:
-					return AuxTextStyle.HorisontalAlignment.Left2;
+					return AuxTextStyle.HorisontalAlignment.LeftCenter;
 				case TextHorizontalAlignment.Right2:
-					return AuxTextStyle.HorisontalAlignment.Right2;
+					return AuxTextStyle.HorisontalAlignment.RightCenter;
 			}
 			// Any value not listed falls back to Left, so the conversion always returns a usable
 			// alignment and never throws.
@@ -49,7 +49,7 @@ namespace SelroLia.Nesting.CAD
 				// Boith is the paragraph's justify-both value and maps to Justified, which line
 				// text cannot express.
 				case SelroLia.Model.Model2D.ParaFormat.Just.Boith:
-					return AuxTextStyle.HorisontalAlignment.Justified;
+					return AuxTextStyle.HorisontalAlignment.Full;
 			}
 			ShowError();
 			return AuxTextStyle.HorisontalAlignment.Left;
@@ -61,13 +61,13 @@ namespace SelroLia.Nesting.CAD
 			{
 				case AuxTextStyle.HorisontalAlignment.Left:
 					return TextHorizontalAlignment.Left;
-				case AuxTextStyle.HorisontalAlignment.Left2:
+				case AuxTextStyle.HorisontalAlignment.LeftCenter:
 					return TextHorizontalAlignment.Left2;
 				case AuxTextStyle.HorisontalAlignment.Center:
 					return TextHorizontalAlignment.Center;
 				case AuxTextStyle.HorisontalAlignment.Right:
 					return TextHorizontalAlignment.Right;
-				case AuxTextStyle.HorisontalAlignment.Right2:
+				case AuxTextStyle.HorisontalAlignment.RightCenter:
 					return TextHorizontalAlignment.Right2;
 			}
 			ShowError();
@@ -86,7 +86,7 @@ namespace SelroLia.Nesting.CAD
 					return SelroLia.Model.Model2D.ParaFormat.Just.Right;
 				// Justified exists only for paragraph text. Converting it for a line text in
 				// ConvertToLineTextAlignment falls back to Left.
-				case AuxTextStyle.HorisontalAlignment.Justified:
+				case AuxTextStyle.HorisontalAlignment.Full:
 					return SelroLia.Model.Model2D.ParaFormat.Just.Boith;
 			}
 			ShowError();
@@ -107,9 +107,9 @@ namespace SelroLia.Nesting.CAD
 				// style value. BasisLine has no paragraph counterpart, so it becomes Up when
 				// converted for a paragraph.
 				case TextVerticalAlignment.BaseLine:
-					return AuxTextStyle.VerticalAlignment.Baseline;
+					return AuxTextStyle.VerticalAlignment.BaseLine;
 				case TextVerticalAlignment.BasisLine:
-					return AuxTextStyle.VerticalAlignment.BasisLine;
+					return AuxTextStyle.VerticalAlignment.UpperLine;
 			}
 			// Unlisted vertical values fall back to Top, the same default used by the reverse
 			// conversions.
@@ -130,7 +130,7 @@ namespace SelroLia.Nesting.CAD
 				// The paragraph baseline maps to ParagraphBaseline, kept apart from the line text
 				// Baseline. This lets each direction restore the value of its own text kind.
 				case ParagraphText.TextRectangle.VerticalAlignment.Baseline:
-					return AuxTextStyle.VerticalAlignment.ParagraphBaseline;
+					return AuxTextStyle.VerticalAlignment.Default;
 			}
 			ShowError();
 			return AuxTextStyle.VerticalAlignment.Top;
@@ -146,9 +146,9 @@ namespace SelroLia.Nesting.CAD
 					return TextVerticalAlignment.Center;
 				case AuxTextStyle.VerticalAlignment.Bottom:
 					return TextVerticalAlignment.Bottom;
-				case AuxTextStyle.VerticalAlignment.Baseline:
+				case AuxTextStyle.VerticalAlignment.BaseLine:
 					return TextVerticalAlignment.BaseLine;
-				case AuxTextStyle.VerticalAlignment.BasisLine:
+				case AuxTextStyle.VerticalAlignment.UpperLine:
 					return TextVerticalAlignment.BasisLine;
 			}
 			ShowError();
@@ -168,7 +168,7 @@ namespace SelroLia.Nesting.CAD
 				// ParagraphBaseline, not Baseline, maps to the rectangle's Baseline. A style read
 				// from a line text with Baseline therefore falls back to Up here rather than
 				// keeping its baseline alignment.
-				case AuxTextStyle.VerticalAlignment.ParagraphBaseline:
+				case AuxTextStyle.VerticalAlignment.Default:
 					return ParagraphText.TextRectangle.VerticalAlignment.Baseline;
 			}
 			ShowError();

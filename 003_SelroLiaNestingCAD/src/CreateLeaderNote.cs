@@ -121,7 +121,7 @@ namespace SelroLia.Nesting.CAD
                 }
                 if (partBoundPositionDict.ContainsKey(pos.PartID))
                 {
-                    if (pos.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.Linear, true).GetBoundingRectangle().Bottom > partBoundPositionDict[pos.PartID].ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.Linear, true).GetBoundingRectangle().Bottom)
+                    if (pos.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting, true).GetBoundingRectangle().Bottom > partBoundPositionDict[pos.PartID].ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting, true).GetBoundingRectangle().Bottom)
                     {
                         partBoundPositionDict[pos.PartID] = pos;
                     }
@@ -134,10 +134,10 @@ namespace SelroLia.Nesting.CAD
             var leaderSet = new System.Collections.Generic.List<LeaderNoteData>(partBoundPositionDict.Count);
             foreach (var pos in partBoundPositionDict)
             {
-                var bBounds = pos.Value.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.Linear, true).GetBoundingRectangle();
+                var bBounds = pos.Value.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting, true).GetBoundingRectangle();
                 var pt = bBounds.Center;
                 var sizeInfo = "";
-                if (showDimsUnderText && _projectType == SelroLia.Nesting.Data.ProjectNestingType.Linear)
+                if (showDimsUnderText && _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting)
                 {
                     // Sizes are added only for linear layouts, height before width, rounded to one
                     // decimal.
@@ -201,9 +201,7 @@ namespace SelroLia.Nesting.CAD
                 return null;
             }
 
-            // The comparison uses the bottom bound but the stored maximum is the top bound, so a
-            // later line wins only if its bottom reaches the previous line's top; ties go to the
-            // later line.
+            // The line with the highest bottom bound wins; ties go to the later line.
             var maxBottom = System.Double.MinValue;
             SelroLia.Model.Model2D.Outline topline = null;
             foreach (var line in lines)
@@ -212,7 +210,7 @@ namespace SelroLia.Nesting.CAD
                 if (line.BoundRect.Bottom >= maxBottom)
                 {
                     topline = line;
-                    maxBottom = line.BoundRect.Top;
+                    maxBottom = line.BoundRect.Bottom;
                 }
             }
             return topline;

@@ -155,7 +155,7 @@ namespace SelroLia.Nesting.CAD
 				return false;
 			}
 
-			Results firstResult = project.Results[0];
+			NestingResult firstResult = project.Results[0];
 			List<SheetLayout> layoutsList = firstResult.Layouts;
 			// Every object created from here to EndChanges belongs to one undoable change. The
 			// early returns above happen before this point, so there is never an unmatched
@@ -370,7 +370,7 @@ namespace SelroLia.Nesting.CAD
 			PageCanvas pageCanvas = new PageCanvas(page, _projectUnit);
 			
 			// создаем лист
-			var sheetOutlines = CreateSheet(pageCanvas, layout.Sheet, origin, makeGroups, _projectType == ProjectNestingType.Linear, _settings.UsePolylines);
+			var sheetOutlines = CreateSheet(pageCanvas, layout.Sheet, origin, makeGroups, _projectType == ProjectNestingType.LinearCutting, _settings.UsePolylines);
 			// The sheet outline always goes on the sheet layer, whatever layer CreateSheet used.
 			Layer sheetLayer = pageCanvas.GetLayerByName(Resources.Str_SheetLayerName);
 			sheetOutlines.ForEach(x => { x.Layer = sheetLayer; });
@@ -385,7 +385,7 @@ namespace SelroLia.Nesting.CAD
 			HashSet<PartPosition> posForDims = null;
 			// Part dimensions are made only for flat projects without guillotine cuts. The
 			// positions are chosen before any part is drawn.
-			if (makeDims && !makeGuillotineCuts && _projectType == ProjectNestingType.Flat)
+			if (makeDims && !makeGuillotineCuts && _projectType == ProjectNestingType.GuillotineCutting)
 			{
 				posForDims = createDimsInstance.FindPositionForDims(layout.PartPositions, pageRect);
 			}
@@ -403,14 +403,14 @@ namespace SelroLia.Nesting.CAD
 
 				// The part ID becomes the circle mark only when identical parts are marked. A null
 				// mark draws no circle.
-				IEnumerable<Outline> outlines = CreatePart(pageCanvas, partPos, pageRect.LeftBottom, makeGroups, fillStyle, color, _projectType == ProjectNestingType.Flat, cncLayerNamePrefix, markIdeniticalParts ? partPos.Part.ID.ToString() : null);
+				IEnumerable<Outline> outlines = CreatePart(pageCanvas, partPos, pageRect.LeftBottom, makeGroups, fillStyle, color, _projectType == ProjectNestingType.GuillotineCutting, cncLayerNamePrefix, markIdeniticalParts ? partPos.Part.ID.ToString() : null);
 				// генерим размеры только на полнодуговых отрезках детали
 				if (posForDims != null && posForDims.Contains(partPos))
 				{
 					createDimsInstance.MakeDimensionsOnRect(outlines, 0.6);
 				}
 
-				if (_projectType == ProjectNestingType.Flat || _projectType == ProjectNestingType.Linear)
+				if (_projectType == ProjectNestingType.GuillotineCutting || _projectType == ProjectNestingType.LinearCutting)
 				{
 					//Создаем размеры между деталями только для листового и линейного раскроя
 					partOutlines.AddRange(outlines); // собираем массив созданных отрезков
@@ -422,7 +422,7 @@ namespace SelroLia.Nesting.CAD
 			// создаем выноски с номерами деталей возле деталей
 			createLeaderNoteInstance.CreateNotesToParts(layout.PartPositions, pageRect, !makeDims);
 			// создаем выноску с маркой и толщиной листа в нижнем левом углу
-			createLeaderNoteInstance.CreateLeaderNoteToSheet(layout.Sheet.MaterialType, pageRect, sheetOutlines, _projectType == ProjectNestingType.Linear, layout.KIM);
+			createLeaderNoteInstance.CreateLeaderNoteToSheet(layout.Sheet.MaterialType, pageRect, sheetOutlines, _projectType == ProjectNestingType.LinearCutting, layout.KIM);
 
 			// создаем остатки
 			if (exportBusinessWastes)
@@ -452,7 +452,7 @@ namespace SelroLia.Nesting.CAD
 						
 			if (makeDims && !makeGuillotineCuts)
 			{// если нужно создавать размер только для линейного проекта
-				if (_projectType == ProjectNestingType.Flat || _projectType == ProjectNestingType.Linear)
+				if (_projectType == ProjectNestingType.GuillotineCutting || _projectType == ProjectNestingType.LinearCutting)
 				{
 					// если включен режим автоматического создания размеров
 					// создаем размеры за 2 прогона: между деталями и между листом и деталью
@@ -460,7 +460,7 @@ namespace SelroLia.Nesting.CAD
 				}
 			}
 			// создаем отрезки реза в CAD
-			if (makeGuillotineCuts && _projectType == ProjectNestingType.Flat)
+			if (makeGuillotineCuts && _projectType == ProjectNestingType.GuillotineCutting)
 			{
 				var cutOutlines = MakeCuts(pageCanvas, layout.Cuts, pageRect.LeftBottom);
 				if (makeDims)

@@ -8,6 +8,7 @@ using SelroLia.Model;
 using SelroLia.Model.Model2D;
 using SelroLia.Nesting.CAD.Properties;
 using SelroLia.Nesting.Data;
+using Point = SelroLia.Nesting.Data.Point;
 
 namespace SelroLia.Nesting.CAD
 {
@@ -529,7 +530,7 @@ namespace SelroLia.Nesting.CAD
         
             var radiusA = Point.DistanceBetween(O, begin);
             var radiusB = Point.DistanceBetween(O, around);
-            var angle = begin.Phase();
+            var angle = (begin - O).Phase();
             double sin_angle = Math.Sin(angle);
             double cos_angle = Math.Cos(angle);
         
@@ -541,7 +542,7 @@ namespace SelroLia.Nesting.CAD
             double t = step;
             while (t <= 2 * Math.PI)
             {
-                var target = scale * new Point(radiusA * Math.Cos(t) * cos_angle - radiusB * Math.Sin(t) * sin_angle + O.X, radiusA * Math.Cos(t) * sin_angle - radiusB * Math.Sin(t) * cos_angle + O.Y);
+                var target = new Point(radiusA * Math.Cos(t) * cos_angle - radiusB * Math.Sin(t) * sin_angle + O.X, radiusA * Math.Cos(t) * sin_angle + radiusB * Math.Sin(t) * cos_angle + O.Y);
                 cb.LineTo(target);
                 t += step;
             }
@@ -910,9 +911,9 @@ namespace SelroLia.Nesting.CAD
         
                 return new ParagraphAuxText(text.TextValue, new Point(left.X, left.Y), new Point(right.X, right.Y), rect.Angle, CreateAuxTextStyle(text), (uint)text.ObjectId, text.Layer.Name)
                 {
-                    EmptyRectAction = text.EmptyRectangleAction,
-                    FitWidthAction = text.WidthAction,
-                    FitHeightAction = text.HeightAction
+                    EmptyRectAction = (ParagraphAuxText.EmptyRectActionType)text.EmptyRectangleAction,
+                    FitWidthAction = (ParagraphAuxText.FitWidthActionType)text.WidthAction,
+                    FitHeightAction = (ParagraphAuxText.FitHeightActionType)text.HeightAction
                 };
             }
         }
@@ -936,7 +937,7 @@ namespace SelroLia.Nesting.CAD
                                               new AuxLineStyle.WaveInfo
                                               {
                                                   WaveType = outline.WaveSetting == OutlineWaveType.SelroLia ? 
-                                                             AuxLineStyle.WaveInfo.Type.SelroLia : AuxLineStyle.WaveInfo.Type.Standart,
+                                                             AuxLineStyle.WaveInfo.Type.ByLength : AuxLineStyle.WaveInfo.Type.ByNumber,
                                                   Height = outline.WaveHeight.Value,
                                                   Length = outline.WaveLength.Value,
                                                   Number = outline.WaveNumber.IntValue
@@ -947,7 +948,7 @@ namespace SelroLia.Nesting.CAD
             {
                 Color = outline.Color == null ? new PartColor(System.Drawing.Color.Black)
                                               : new PartColor(StandardColors.ColorFromIndex(outline.Color.IntValue)),
-                LinePattern = outline.Style,
+                LinePattern = (AuxLineStyle.Pattern)outline.Style,
                 LineDashInfo = dashInfo,
                 LineWaveInfo = waveInfo,
                 Width = outline.LineWidth.Value

@@ -181,13 +181,13 @@ namespace SelroLia.Nesting.CAD
 
 			var newLine = new SegmentOutline(_doc, p1, p2)
 			{
-				Style = source.Style.LinePattern,
+				Style = (OutlineStyle)source.Style.LinePattern,
 				Color = SelroLiaColor(source.Style.Color),
 				LineWidth = source.Style.Width,
 				Layer = GetLayerByName(source.LayerName),
 			};
 
-			if (source.Style.LinePattern == AuxLineStyle.Pattern.Pattern)
+			if (source.Style.LinePattern == AuxLineStyle.Pattern.Dashed)
 			{
 				// Pattern and wave styles read .Value from nullable info, so the info must be
 				// present for that style.
@@ -196,7 +196,7 @@ namespace SelroLia.Nesting.CAD
 			}
 			else if (source.Style.LinePattern == AuxLineStyle.Pattern.Wave)
 			{
-				newLine.WaveSetting = source.Style.LineWaveInfo.Value.WaveType;
+				newLine.WaveSetting = (OutlineWaveType)source.Style.LineWaveInfo.Value.WaveType;
 				newLine.WaveNumber = source.Style.LineWaveInfo.Value.Number;
 				newLine.WaveLength = source.Style.LineWaveInfo.Value.Length;
 				newLine.WaveHeight = source.Style.LineWaveInfo.Value.Height;
@@ -437,9 +437,9 @@ namespace SelroLia.Nesting.CAD
 			var newAText = new ParagraphText(_doc);
 			using (new EditParagraphTextScoper(newAText))
 			{
-				newAText.EmptyRectangleAction = auxText.EmptyRectAction;
-				newAText.HeightAction = auxText.FitHeightAction;
-				newAText.WidthAction = auxText.FitWidthAction;
+				newAText.EmptyRectangleAction = (ParagraphText.EmptyRectangleActionType)auxText.EmptyRectAction;
+				newAText.HeightAction = (ParagraphText.HeightActionType)auxText.FitHeightAction;
+				newAText.WidthAction = (ParagraphText.WidthActionType)auxText.FitWidthAction;
 
 				// DefaultParagraphFormat is a value read back, changed and then assigned again, so
 				// the change takes effect. The same format also becomes the current paragraph
@@ -907,6 +907,11 @@ namespace SelroLia.Nesting.CAD
 		/// area when makeHatch is false, are skipped by CreateGroup. Only the four edges are
 		/// returned.
 		/// </summary>
+		internal List<Outline> CreateRect(Rect rect, bool makeGroup, string groupName)
+		{
+			return CreateRect(rect, makeGroup, groupName, false, FillStyle.None, 0, new PartColor());
+		}
+
 		internal List<Outline> CreateRect(Rect rect, bool makeGroup, string groupName, bool makeHatch,
 			FillStyle style, int hatchStep, PartColor color)
 		{
@@ -982,7 +987,7 @@ namespace SelroLia.Nesting.CAD
 				{
 					if (internalLayer == null)
 					{
-						internalLayer = GetLayerByName(layerNamePrefix + "-1");
+						internalLayer = GetLayerByName(layerNamePrefix + "-0");
 					}
 
 					layer = internalLayer;
@@ -1198,14 +1203,14 @@ namespace SelroLia.Nesting.CAD
 		private List<Outline> InternalCreateFreePolylineConstructionOutline(List<Point> points, PartColor color, bool usePolylines)
 		{
 			// Returns null for fewer than two points, and callers then call ForEach on the result.
-			// When usePolylines is true, one construction outline is created per point pair. When
-			// it is false, a single polyline spline is created.
+			// When usePolylines is true, a single polyline spline is created. When it is false, one
+			// construction outline is created per point pair.
 			if (points == null || points.Count() == 0 || points.Count() == 1)
 				return null;
 
 			var result = new List<Outline>();
 
-			if (usePolylines)
+			if (!usePolylines)
 			{
 				Node node1 = InternalCreateFreeNode(points[0]);
 				Node node2 = null;

@@ -28,12 +28,13 @@ namespace SelroLia.Nesting.DOCs
         private DOCsGateway()
         {
             // Adds the DOCs program folder to the assembly resolver so that the DOCs assemblies
-            // can be loaded. This needs the registry key, which DOCsEnable checks.
+            // can be loaded. Without the registry key (DOCsEnable false) there is no folder to add.
             using (var key = Microsoft.Win32.Registry.LocalMachine
                                  .OpenSubKey(_docsRegistryPath))
             {
-                string folder = key.GetValue("ProgramFolder").ToString();
-                AssemblyResolver.Instance.AddDirectory(folder);
+                string folder = key?.GetValue("ProgramFolder")?.ToString();
+                if (folder != null)
+                    AssemblyResolver.Instance.AddDirectory(folder);
             }
         }
 
@@ -161,7 +162,7 @@ namespace SelroLia.Nesting.DOCs
 
                 switch (project.ProjectType)
                 {
-                    case ProjectNestingType.BySheets:
+                    case ProjectNestingType.FigureCutting:
 
                         foreach (var semiproduct in projectObject.Semiproducts.OfType<SemiproductObject>())
                         {
@@ -240,7 +241,7 @@ namespace SelroLia.Nesting.DOCs
                         // the minimal waste size for guillotine cutting.
                         project.FigureParams.RestMinimalArea = projectObject.MinScrapSize;
                         break;
-                    case ProjectNestingType.Guillotine:
+                    case ProjectNestingType.GuillotineCutting:
 
                         foreach (var semiproduct in projectObject.Semiproducts.OfType<SemiproductObject>())
                         {
@@ -263,7 +264,7 @@ namespace SelroLia.Nesting.DOCs
                         }
                         project.GuillotineParams.MinBusinessWasteSize = projectObject.MinScrapSize;
                         break;
-                    case ProjectNestingType.ByLinears:
+                    case ProjectNestingType.LinearCutting:
                         foreach (var semiproduct in projectObject.Semiproducts.OfType<SemiproductObject>())
                         {
                             var part = PartDefinition.CreateLinearPart(semiproduct.Name, semiproduct.Length, semiproduct.AmountInProject);
@@ -565,11 +566,11 @@ namespace SelroLia.Nesting.DOCs
             {
                 // Width is required only for types other than ByLinears and BySheets. Length is
                 // required for every type except BySheets.
-                if (semiproduct.Width <= 0 && projType != ProjectNestingType.ByLinears && projType != ProjectNestingType.BySheets)
+                if (semiproduct.Width <= 0 && projType != ProjectNestingType.LinearCutting && projType != ProjectNestingType.FigureCutting)
                 {
                     throw new ApplicationException(string.Format("Не указана ширина полуфабриката '{0}'.", semiproduct));
                 }
-                if (semiproduct.Length <= 0 && projType != ProjectNestingType.BySheets)
+                if (semiproduct.Length <= 0 && projType != ProjectNestingType.FigureCutting)
                 {
                     throw new ApplicationException(string.Format("Не указана длина полуфабриката '{0}'.", semiproduct));
                 }
@@ -626,7 +627,7 @@ namespace SelroLia.Nesting.DOCs
             string tempPath = GetUniqueFileNameToSave(projectFolder, fileName, ".grb");
             var entExport = new Export(exportSettings, proj.ProjectType, Units.GetUnit(proj.Settings.UnitNotation), tempPath);
 
-            entExport.ExportLayouts(proj.Results[0].Layouts);
+            entExport.ExportProjectResults(proj);
 
             if (entExport.SaveAndClose())
             {

@@ -41,6 +41,8 @@ namespace Extensions
             // The result is stored even when null or empty, replacing whatever the project held
             // before.
             project.SetResult(results);
+            // Runs after SetResult so the visible height is adjusted against the new layouts.
+            project.AdjustLinearNestingVisibleHeight(project.LinearVisibleWidth);
             return results;
         }
 
@@ -81,8 +83,6 @@ namespace Extensions
                 }
 
             project.SetResult(results);
-            // Runs after SetResult so the visible height is adjusted against the new layouts.
-            project.AdjustLinearNestingVisibleHeight(project.LinearVisibleWidth);
             return results;
         }
 

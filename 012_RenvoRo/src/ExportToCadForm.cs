@@ -36,7 +36,7 @@ namespace RenvoRo
             this.cmbPrototype.Items.Add(Properties.Resources.Str_ActiveDocument);
             // Guillotine cuts and identical-part marks are offered only for straight nesting, and
             // are forced off otherwise whatever the saved settings say.
-            if (projectType != ProjectNestingType.Straight)
+            if (projectType != ProjectNestingType.GuillotineCutting)
             {
                 this.GenerateCuts.Checked = false;
                 this.GenerateCuts.Enabled = false;

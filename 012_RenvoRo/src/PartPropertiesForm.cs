@@ -420,7 +420,7 @@ namespace RenvoRo
                     case PartDefinition.Simplification.Segments:
                         segmentsRadio.Checked = true;
                         break;
-                    case PartDefinition.Simplification.Not:
+                    case PartDefinition.Simplification.None:
                         notRadio.Checked = true;
                         break;
                     case PartDefinition.Simplification.Rect:
@@ -762,7 +762,7 @@ namespace RenvoRo
             {
                 if (!ctl.Enabled && _currentToolTipControl == null)
                 {
-                    Point pt = ctl.PointToClient(Cursor.Position);
+                    System.Drawing.Point pt = ctl.PointToClient(Cursor.Position);
                     string tip = partPropertiesInfoToolTip.GetToolTip(ctl);
                     partPropertiesInfoToolTip.Show(tip,
                                                    ctl,
@@ -807,7 +807,7 @@ namespace RenvoRo
 
             if (segmentsRadio.Checked)
             {
-                _currentPart = ProfileSimplifier.Simplify(_currentPart, ProfileSimplifier.Method.Segments, _simplificationFlexure);
+                _currentPart = ProfileSimplifier.Simplify(_currentPart, ProfileSimplifier.Method.ByLines, _simplificationFlexure);
                 txtPartElementsCount.Text = _currentPart.GetCalculationProfile().GetElementsCount().ToString();
             }
         }
@@ -821,7 +821,7 @@ namespace RenvoRo
 
             if (arcsRadio.Checked)
             {
-                _currentPart = ProfileSimplifier.Simplify(_currentPart, ProfileSimplifier.Method.Arcs, _simplificationFlexure);
+                _currentPart = ProfileSimplifier.Simplify(_currentPart, ProfileSimplifier.Method.ByArcs, _simplificationFlexure);
                 txtPartElementsCount.Text = _currentPart.GetCalculationProfile().GetElementsCount().ToString();
             }
         }
@@ -835,7 +835,7 @@ namespace RenvoRo
 
             if (rectRadio.Checked)
             {
-                _currentPart = ProfileSimplifier.Simplify(_currentPart, ProfileSimplifier.Method.Rect, 0.0);
+                _currentPart = ProfileSimplifier.Simplify(_currentPart, ProfileSimplifier.Method.ByRect, 0.0);
                 txtPartElementsCount.Text = _currentPart.GetCalculationProfile().GetElementsCount().ToString();
             }
         }

@@ -8,19 +8,16 @@ using SelroLia.Nesting.Core;
 using SelroLia.Nesting.UI;
 using SelroLia.Nesting.Graphics;
 using System.Collections;
-using SelroLia.Nesting.Fastener;
 using SelroLia.Nesting;
 using SelroLia.Model;
 using RenvoRo.LayoutControl;
 using RenvoRo;
 using System.Windows;
 using SelroLia.Nesting.DOCs;
-using SelroLia.Nesting.Updating;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
 using System.Drawing;
-using SelroLia.Nesting.Plugins;
 
 namespace RenvoRo
 {

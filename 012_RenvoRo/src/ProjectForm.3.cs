@@ -28,10 +28,10 @@ namespace RenvoRo
                 return;
             }
 
-            // None is treated as unset and becomes Any before the library combo box is filled from
+            // Unknown is treated as unset and becomes AnyShape before the library combo box is filled from
             // this value. This runs for every project type.
-            if (_currentProject.FigureParams.CalcLibrary == SelroLia.Nesting.Data.FigureNestingParameters.CalculationLibrary.None) //Значение по умолчанию.
-                _currentProject.FigureParams.CalcLibrary = SelroLia.Nesting.Data.FigureNestingParameters.CalculationLibrary.Any;
+            if (_currentProject.FigureParams.CalcLibrary == SelroLia.Nesting.Data.FigureNestingParameters.CalculationLibrary.Unknown) //Значение по умолчанию.
+                _currentProject.FigureParams.CalcLibrary = SelroLia.Nesting.Data.FigureNestingParameters.CalculationLibrary.AnyShape;
 
             // Filling the controls below raises their change events, so the parameter handlers
             // stay off until the closing EnableParametersHandlers(true). An early return between
@@ -397,11 +397,11 @@ namespace RenvoRo
 
             foreach (var item in addItems)
             {
-                // Only HasIntersections has its own text; any other warning shows just the generic
+                // Only IntersectionsDetected has its own text; any other warning shows just the generic
                 // prefix.
                 string tooltipText = string.Empty;
 
-                if (item == Project.WarningType.HasIntersections)
+                if (item == Project.WarningType.IntersectionsDetected)
                     tooltipText = Properties.Resources.Str_IntersectionsDetected;
 
                 ToolStripLabel toolStripLabel = new ToolStripLabel
@@ -523,7 +523,7 @@ namespace RenvoRo
         {
             // Pasting defects needs a guillotine project and exactly one selected sheet, the same
             // conditions under which the context menu shows the paste item.
-            if (_currentProject.ProjectType != ProjectNestingType.Guillotine)
+            if (_currentProject.ProjectType != ProjectNestingType.GuillotineCutting)
                 return;
 
             var sheets = GetSelectedSheets();
@@ -575,7 +575,7 @@ namespace RenvoRo
 
         private void dftContextMenuStrip_Opening(object sender, CancelEventArgs e)
         {
-            if (_currentProject.ProjectType != ProjectNestingType.Guillotine)
+            if (_currentProject.ProjectType != ProjectNestingType.GuillotineCutting)
             {
                 // The paste item is hidden in every case except a guillotine project with exactly
                 // one selected sheet.

@@ -603,7 +603,7 @@ namespace RenvoRo
                     {
                         // Linear projects accept parts only from linear projects; the other two
                         // types accept parts from any non-linear project.
-                        if (importPartsFromProject.ProjectType != ProjectNestingType.Linear)
+                        if (importPartsFromProject.ProjectType != ProjectNestingType.LinearCutting)
                             continue;
 
                         foreach (var part in importPartsFromProject.Parts)
@@ -611,7 +611,7 @@ namespace RenvoRo
                     }
                     else if (_currentProject.IsFigureType())
                     {
-                        if (importPartsFromProject.ProjectType == ProjectNestingType.Linear)
+                        if (importPartsFromProject.ProjectType == ProjectNestingType.LinearCutting)
                             continue;
 
                         foreach (var part in importPartsFromProject.Parts)
@@ -619,7 +619,7 @@ namespace RenvoRo
                     }
                     else if (_currentProject.IsGuillotineType())
                     {
-                        if (importPartsFromProject.ProjectType == ProjectNestingType.Linear)
+                        if (importPartsFromProject.ProjectType == ProjectNestingType.LinearCutting)
                             continue;
 
                         foreach (PartDefinition part in importPartsFromProject.Parts)
@@ -702,7 +702,7 @@ namespace RenvoRo
 
                     if (_currentProject.IsLinearType())
                     {
-                        if (importSheetsFromProject.ProjectType == ProjectNestingType.Linear)
+                        if (importSheetsFromProject.ProjectType == ProjectNestingType.LinearCutting)
                         {
                             foreach (var sheet in importSheetsFromProject.Sheets)
                                 _currentProject.AddSheet(sheet);
@@ -711,7 +711,7 @@ namespace RenvoRo
                     else
                         if (_currentProject.IsFigureType())
                         {
-                            if (importSheetsFromProject.ProjectType != ProjectNestingType.Linear)
+                            if (importSheetsFromProject.ProjectType != ProjectNestingType.LinearCutting)
                             {
                                 foreach (var sheet in importSheetsFromProject.Sheets)
                                     _currentProject.AddSheet(sheet);
@@ -724,7 +724,7 @@ namespace RenvoRo
                                 // with their defects. Each defect is re-attached to the ID the
                                 // sheet receives in this project, since AddSheet can assign a
                                 // different one.
-                                if (importSheetsFromProject.ProjectType == ProjectNestingType.Guillotine)
+                                if (importSheetsFromProject.ProjectType == ProjectNestingType.GuillotineCutting)
                                 {
                                     foreach (SheetDefinition sheet in importSheetsFromProject.Sheets)
                                     {

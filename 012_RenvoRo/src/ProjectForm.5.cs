@@ -206,7 +206,7 @@ namespace RenvoRo
 								                              == PartDefinition.Simplification.None;
 							rectToolStripMenuItem.Checked =
 								part.GetSimplificationMode()
-								== PartDefinition.Simplification.BoundingRectangle;
+								== PartDefinition.Simplification.Rect;
 							segmentsToolStripMenuItem.Checked =
 								part.GetSimplificationMode()
 								== PartDefinition.Simplification.Segments;
@@ -248,7 +248,7 @@ namespace RenvoRo
 					_currentProject.IsFigureType(),
 					!_currentProject.IsFigureType(),
 					!_currentProject.IsFigureType() 
-					|| _currentProject.FigureParams.CalcLibrary!= FigureParams.Library.NotUsed,
+					|| _currentProject.FigureParams.CalcLibrary!= FigureNestingParameters.CalculationLibrary.AnyShape,
 					_currentProject.IsFigureType(), 
 					_currentProject.FigureParams.Flexure,
 					MaterialsListDropDown());
@@ -369,7 +369,7 @@ namespace RenvoRo
 					var part = parts.First();
 					if (part == null)
 						return;
-					PartDefinition newPart = SelroLia.Nesting.GeometricTools.ProfileSimplifier.Simplify(part, SelroLia.Nesting.GeometricTools.ProfileSimplifier.Method.LineSegment, _currentProject.FigureParams.Flexure);
+					PartDefinition newPart = SelroLia.Nesting.GeometricTools.ProfileSimplifier.Simplify(part, SelroLia.Nesting.GeometricTools.ProfileSimplifier.Method.ByLines, _currentProject.FigureParams.Flexure);
 					_currentProject.UpdatePart(this, part.ID, newPart);
 					_partControl.ShowPart(part);
 				}
@@ -386,7 +386,7 @@ namespace RenvoRo
 					var part = parts.First();
 					if (part == null)
 						return;
-					PartDefinition newPart = SelroLia.Nesting.GeometricTools.ProfileSimplifier.Simplify(part, SelroLia.Nesting.GeometricTools.ProfileSimplifier.Method.ArcSegment, _currentProject.FigureParams.Flexure);
+					PartDefinition newPart = SelroLia.Nesting.GeometricTools.ProfileSimplifier.Simplify(part, SelroLia.Nesting.GeometricTools.ProfileSimplifier.Method.ByArcs, _currentProject.FigureParams.Flexure);
 					_currentProject.UpdatePart(this, part.ID, newPart);
 					_partControl.ShowPart(part);
 				}
@@ -405,7 +405,7 @@ namespace RenvoRo
 						return;
 					// The bounding-rectangle mode uses the convex hull method and passes zero
 					// instead of the project's flexure value.
-					PartDefinition newPart = SelroLia.Nesting.GeometricTools.ProfileSimplifier.Simplify(part, SelroLia.Nesting.GeometricTools.ProfileSimplifier.Method.ConvexHull, 0d);
+					PartDefinition newPart = SelroLia.Nesting.GeometricTools.ProfileSimplifier.Simplify(part, SelroLia.Nesting.GeometricTools.ProfileSimplifier.Method.ByRect, 0d);
 					_currentProject.UpdatePart(this, part.ID, newPart);
 					_partControl.ShowPart(part);
 				}

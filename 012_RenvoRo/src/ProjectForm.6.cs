@@ -467,17 +467,17 @@ namespace RenvoRo
 			// saved file is opened in a fixed order. If nothing was saved, no file is opened.
 			switch (OrderMaker.GetDefaultNestingType(SelroLia.Application.ActiveDocument))
 			{
-				case ProjectNestingType.Guillotine:
+				case ProjectNestingType.GuillotineCutting:
 					if (saveGuillotine) { OpenFile(pathForRenvoroGuillotineFile); break; }
 					if (saveFigure) { OpenFile(pathForRenvoroFigureFile); break; }
 					if (saveLinear) { OpenFile(pathForRenvoroLinearFile); break; }
 					break;
-				case ProjectNestingType.Figure:
+				case ProjectNestingType.FigureCutting:
 					if (saveFigure) { OpenFile(pathForRenvoroFigureFile); break; }
 					if (saveGuillotine) { OpenFile(pathForRenvoroGuillotineFile); break; }
 					if (saveLinear) { OpenFile(pathForRenvoroLinearFile); break; }
 					break;
-				case ProjectNestingType.Linear:
+				case ProjectNestingType.LinearCutting:
 					if (saveLinear) { OpenFile(pathForRenvoroLinearFile); break; }
 					if (saveFigure) { OpenFile(pathForRenvoroFigureFile); break; }
 					if (saveGuillotine) { OpenFile(pathForRenvoroGuillotineFile); break; }
@@ -552,8 +552,8 @@ namespace RenvoRo
 
             // Only the two defined directions are stored. Any other index leaves the current
             // direction unchanged.
-            if (figDirectionCB.SelectedIndex == (int)FigureNestingParameters.NestingDirection.Horizontal ||
-				figDirectionCB.SelectedIndex == (int)FigureNestingParameters.NestingDirection.Vertical)
+            if (figDirectionCB.SelectedIndex == (int)FigureNestingParameters.NestingDirection.DirectionX ||
+				figDirectionCB.SelectedIndex == (int)FigureNestingParameters.NestingDirection.DirectionY)
 			{
 				_currentProject.FigureParams.Direction = (FigureNestingParameters.NestingDirection)figDirectionCB.SelectedIndex;
 			}
@@ -564,9 +564,9 @@ namespace RenvoRo
             if (_currentProject == null || !_currentProject.IsFigureType() || !_updateProjectParamaters)
                 return;
 
-            // Only indices within the LeftDown..RightUp range of the enum are stored.
-            if (figStartingCorner.SelectedIndex >= (int)FigureNestingParameters.StartingCorner.LeftDown &&
-				figStartingCorner.SelectedIndex <= (int)FigureNestingParameters.StartingCorner.RightUp)
+            // Only indices within the LeftTop..RightBottom range of the enum are stored.
+            if (figStartingCorner.SelectedIndex >= (int)FigureNestingParameters.StartingCorner.LeftTop &&
+				figStartingCorner.SelectedIndex <= (int)FigureNestingParameters.StartingCorner.RightBottom)
 			{
 				_currentProject.FigureParams.StartFrom = (FigureNestingParameters.StartingCorner)figStartingCorner.SelectedIndex;
 			}

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using DataGridViewAutoFilter;
 using Microsoft.Win32;
 using SelroLia.Model;
 using SelroLia.Model.Geometry;
@@ -16,7 +15,6 @@ using SelroLia.Nesting.Data;
 using SelroLia.Nesting.DOCs;
 using SelroLia.Nesting.Graphics;
 using SelroLia.Nesting.GeometricTools;
-using SelroLia.Nesting.Localization;
 using SelroLia.Nesting.UI;
 using RenvoRo.LayoutControl;
 using RenvoRo.Properties;
@@ -83,7 +81,6 @@ namespace RenvoRo
         private Document _exportResult;
         private readonly bool _exportToFile;
 
-        private IContainer components;
         private ContextMenuStrip partContextMenuStrip;
         private ToolStripMenuItem propertiesToolStripMenuItem;
         private ToolTip projectFormToolTip;
@@ -388,7 +385,7 @@ namespace RenvoRo
                         this.BeginInvoke(successReturn);
                         break;
                     }
-                case WorkerStoppedEventArg.ResultType.Completed:
+                case WorkerStoppedEventArg.ResultType.Success:
                     {
                         _progressForm.BeginInvoke(finishedReturn);
                         this.BeginInvoke(successReturn);

@@ -161,7 +161,7 @@ namespace RenvoRo
 			// Any other project type leaves _formMode at its default value, Mode.Linear.
 			switch (projectType)
 			{
-				case SelroLia.Nesting.Data.ProjectNestingType.CommonGuillotine:
+				case SelroLia.Nesting.Data.ProjectNestingType.FigureCutting:
 					// This is true only when every sheet is a RectangularSheet. An empty sequence
 					// also gives true. A null entry counts as non-rectangular and disables both
 					// size fields.
@@ -170,10 +170,10 @@ namespace RenvoRo
 					sheetHeight.Enabled = rectangularsExist;
 					_formMode = Mode.EditFigure;
 					break;
-				case SelroLia.Nesting.Data.ProjectNestingType.Free:
+				case SelroLia.Nesting.Data.ProjectNestingType.GuillotineCutting:
 					_formMode = Mode.EditRectangle;
 					break;
-				case SelroLia.Nesting.Data.ProjectNestingType.Linear:
+				case SelroLia.Nesting.Data.ProjectNestingType.LinearCutting:
 					sheetWidth.Enabled = false;
 					_formMode = Mode.Linear;
 					break;

@@ -133,7 +133,7 @@ namespace RenvoRo.LayoutControl
             _currentProject.CheckForWarnings();
             // Subscribers are notified before the figure rests are recalculated and before the
             // visible objects are refreshed.
-            _subscribers.ForEach(sub => sub.NotifyLayoutChanged(this, new LayoutChangedEventArg(new[] { LayoutChangedEventArg.ChangeType.MovedPart })));
+            _subscribers.ForEach(sub => sub.NotifyLayoutChanged(this, new LayoutChangedEventArg(new[] { LayoutChangedEventArg.ChangeType.Parts })));
             
             // Rests are recalculated only for the sheet layout that received the part, not for
             // every sheet.
@@ -188,7 +188,7 @@ namespace RenvoRo.LayoutControl
             Invalidate();
         }
 
-        internal PartPosition GetPartPositionUnderCursor(Point cursor)
+        internal PartPosition GetPartPositionUnderCursor(System.Drawing.Point cursor)
         {
             // The cursor arrives in screen coordinates and is converted to client coordinates
             // before the hit test.
@@ -554,7 +554,7 @@ namespace RenvoRo.LayoutControl
             DoubleBuffered = true;
             Margin = new Padding(32, 15, 32, 15);
             Name = "LayoutView";
-            Size = new Size(1792, 901);
+            Size = new System.Drawing.Size(1792, 901);
             ResumeLayout(false);
         }
     }

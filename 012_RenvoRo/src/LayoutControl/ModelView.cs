@@ -8,6 +8,7 @@ using SelroLia.Nesting.Data;
 using SelroLia.Nesting.GeometricTools;
 using Graphics = System.Drawing.Graphics;
 using Point = SelroLia.Nesting.Data.Point;
+using Size = System.Drawing.Size;
 
 namespace RenvoRo.LayoutControl
 {
@@ -299,20 +300,20 @@ namespace RenvoRo.LayoutControl
 			{
 				switch (_projectType)
 				{
-					case ProjectNestingType.FigureNestingWithGuillotine:
+					case ProjectNestingType.FigureCutting:
 						this.DoDrawFigureRests(canvas, placement);
 						break;
-					case ProjectNestingType.LinearNesting:
+					case ProjectNestingType.LinearCutting:
 						this.DoDrawLinearRests(canvas, placement);
 						break;
-					case ProjectNestingType.GuillotineNesting:
+					case ProjectNestingType.GuillotineCutting:
 						this.DoDrawGuillotineRests(canvas, placement);
 						break;
 					default:
 						break;
 				}
 			}
-			if (_projectType == ProjectNestingType.GuillotineNesting)
+			if (_projectType == ProjectNestingType.GuillotineCutting)
 				this.DoDrawDefects(canvas, placement);
 		}
 
@@ -382,7 +383,7 @@ namespace RenvoRo.LayoutControl
 				}
 				// Aux lines and texts are drawn with the part's placement transformation. That
 				// transformation depends on whether the project is guillotine.
-				var tranf = pos.FormProfileTransformation(placement.SheetLeftBottomPosition, _projectType == ProjectNestingType.GuillotineNesting);
+				var tranf = pos.FormProfileTransformation(placement.SheetLeftBottomPosition, _projectType == ProjectNestingType.GuillotineCutting);
 				pos.Part.AuxLines?.ForEach(auxLine => {
 					canvas.DrawAuxLine(auxLine.CopyAt(tranf));
 				});
@@ -455,7 +456,7 @@ namespace RenvoRo.LayoutControl
 		{
 			if (_profilesCache != null)
 				ClipperProfileCache.Remove(_profilesCache.PartPositionsProfiles);
-			_profilesCache = new VisibleProfilesCache(_sheetPlacements, _projectType == ProjectNestingType.GuillotineNesting);
+			_profilesCache = new VisibleProfilesCache(_sheetPlacements, _projectType == ProjectNestingType.GuillotineCutting);
 		}
 		#endregion
 

@@ -10,7 +10,7 @@ using RenvoRo.Properties;
 namespace RenvoRo.LayoutControl {
     public class PartPositionContextMenuStrip : ContextMenuStrip {
         private readonly LayoutView _lv;
-        private Point _cursorLocation;
+        private System.Drawing.Point _cursorLocation;
 
         public PartPositionContextMenuStrip(LayoutView lv) {
             if (lv == null) {

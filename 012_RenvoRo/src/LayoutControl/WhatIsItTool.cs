@@ -80,7 +80,7 @@ namespace RenvoRo.LayoutControl
             object entry = null;
             switch (_view.ModelType)
             {
-                case ProjectNestingType.NoGuillotineCutting:
+                case ProjectNestingType.FigureCutting:
                 {
                     SheetFigureRest nesting = _view.FindSheetFigureRest(point);
                     if (nesting != null)
@@ -108,7 +108,7 @@ namespace RenvoRo.LayoutControl
                     }
                     break;
                 }
-                case ProjectNestingType.OneDimensionalGuillotineCutting:
+                case ProjectNestingType.LinearCutting:
                 {
                     SheetRest res = _view.FindGuillotineRest(point);
                     if (res != null)

@@ -285,7 +285,7 @@ namespace RenvoRo
         /// <param name="project">Проект</param>
         private void LoadDataFromDOCs(Project project)
         {
-            if (DOCsGateway.Instance.Connect())
+            if (DOCsGateway.DOCsEnable && DOCsGateway.Instance.Connect())
             {
                 DOCsGateway.Instance.LoadDataFromDOCsProject(project);
             }

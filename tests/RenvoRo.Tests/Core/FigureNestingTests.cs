@@ -14,8 +14,8 @@ namespace RenvoRo.Tests.Core
         {
             public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
             public WorkerStoppedEventArg.ResultType Reason;
-            public int Progress;
-            public void NotifyProgress(object sender, WorkerProgressEventArg e) { Interlocked.Increment(ref Progress); }
+            public Action OnProgress = () => { };
+            public void NotifyProgress(object sender, WorkerProgressEventArg e) { OnProgress(); }
             public void NotifyCompleted(object sender, WorkerStoppedEventArg e) { Reason = e.Reason; Done.Set(); }
             public void NotifyLayoutChanged(object sender, LayoutChangedEventArg e) { }
         }
@@ -34,13 +34,28 @@ namespace RenvoRo.Tests.Core
             return project;
         }
 
+        /// <summary>Hands the worker's notices on at once, so a Stop given on progress lands during the run.</summary>
+        class Inline : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { d(state); }
+        }
+
         static Listener Run(Project project, bool stop = false)
         {
             var listener = new Listener();
             var worker = new AnyShapeWorker(listener);
-            worker.Run(project);
             if (stop)
-                worker.Stop();
+                listener.OnProgress = worker.Stop;
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new Inline());
+            try
+            {
+                worker.Run(project);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
             Assert.True(listener.Done.Wait(TimeSpan.FromSeconds(60)), "the worker did not finish");
             return listener;
         }

@@ -121,7 +121,7 @@ namespace SelroLia.Nesting.CAD
                 }
                 if (partBoundPositionDict.ContainsKey(pos.PartID))
                 {
-                    if (pos.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting, true).GetBoundingRectangle().Bottom > partBoundPositionDict[pos.PartID].ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting, true).GetBoundingRectangle().Bottom)
+                    if (pos.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.GuillotineCutting, true).GetBoundingRectangle().Bottom > partBoundPositionDict[pos.PartID].ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.GuillotineCutting, true).GetBoundingRectangle().Bottom)
                     {
                         partBoundPositionDict[pos.PartID] = pos;
                     }
@@ -134,7 +134,7 @@ namespace SelroLia.Nesting.CAD
             var leaderSet = new System.Collections.Generic.List<LeaderNoteData>(partBoundPositionDict.Count);
             foreach (var pos in partBoundPositionDict)
             {
-                var bBounds = pos.Value.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting, true).GetBoundingRectangle();
+                var bBounds = pos.Value.ProfileAtPosition(sheetBoundRectAtPosition.LeftBottom, _projectType == SelroLia.Nesting.Data.ProjectNestingType.GuillotineCutting, true).GetBoundingRectangle();
                 var pt = bBounds.Center;
                 var sizeInfo = "";
                 if (showDimsUnderText && _projectType == SelroLia.Nesting.Data.ProjectNestingType.LinearCutting)

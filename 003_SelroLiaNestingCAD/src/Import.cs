@@ -567,7 +567,7 @@ namespace SelroLia.Nesting.CAD
                 var areaSize = area.GetRealProperty("AREA");
                 if (areaSize.HasValue)
                 {
-                    hasArea = areaSize.Value;
+                    hasArea = areaSize.Value * coeff * coeff;
                 }
                 else
                 {
@@ -719,8 +719,8 @@ namespace SelroLia.Nesting.CAD
             return result;
         }
         /// <summary>
-        /// Every contour is first set counterclockwise. The contour whose bounding rectangle
-        /// contains the previously chosen one then becomes the only clockwise contour. The test
+        /// Every contour is first set clockwise (a hole). The contour whose bounding rectangle
+        /// contains the previously chosen one then becomes the only counterclockwise (outer) one. The test
         /// uses bounding rectangles only, and if no rectangle contains the first one, contour 0 is
         /// chosen. Contours[0] is read unconditionally, so the profile must hold at least one
         /// contour.
@@ -730,7 +730,7 @@ namespace SelroLia.Nesting.CAD
             // задать ориентацию контуров
             foreach (var cont in result.Contours)
             {
-                cont.Orientation = Data.Contour.OrientationType.Counterclockwise;
+                cont.Orientation = Data.Contour.OrientationType.Clockwise;
             }
         
             var big = result.Contours[0].GetBoundingRectangle();
@@ -745,7 +745,7 @@ namespace SelroLia.Nesting.CAD
                 }
             }
         
-            result.Contours[ind].Orientation = Data.Contour.OrientationType.Clockwise;
+            result.Contours[ind].Orientation = Data.Contour.OrientationType.Counterclockwise;
         }
 
         private PartDefinition ConvertToPart(Area area, double unitCoeff)

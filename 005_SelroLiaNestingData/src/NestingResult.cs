@@ -176,12 +176,12 @@ namespace SelroLia.Nesting.Data
 			List<SheetLayout> L = new List<SheetLayout>(A.Layouts);
 			L.AddRange(B.Layouts);
 
-			// Sheet area is the weight used to combine KIM values; a side with zero total area
-			// makes the merge return null rather than divide incorrectly.
+			// Sheet area is the weight used to combine KIM values; a side with no layouts weighs
+			// nothing, and only when both are empty is there no result.
 			var areaOfA = A.Layouts.Sum(x => x.SheetArea);
 			var areaOfB = B.Layouts.Sum(x => x.SheetArea);
 
-			if (areaOfA == 0 || areaOfB == 0)
+			if (areaOfA == 0 && areaOfB == 0)
 				return null;
 
 			Func<double, double, double> weightedValue = (double q1, double q2) =>

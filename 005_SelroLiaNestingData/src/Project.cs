@@ -671,9 +671,11 @@ namespace SelroLia.Nesting.Data
 				return;
 
 			// The stored sheet is a clone with the original ID forced back, so the slot keeps its
-			// identity.
+			// identity. A clone has no defects, so the sheet's own are attached again.
 			Sheets[sheetIndex] = newSheet.Clone();
 			Sheets[sheetIndex].ID = sheetID;
+			foreach (var defect in GetDefects(sheetID))
+				(Sheets[sheetIndex] as RectangularSheet)?.AddDefect(defect);
 			
 			var evArgs = new SheetDefinitionChangedArgs(sheetID);
 			

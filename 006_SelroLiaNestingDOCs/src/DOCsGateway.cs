@@ -276,15 +276,9 @@ namespace SelroLia.Nesting.DOCs
 
                         foreach (var blank in projectObject.Blanks.OfType<BlankObject>())
                         {
-                            // A bar is represented as a contour sheet whose profile is a line of
-                            // the blank's length.
-                            project.AddSheet(new ContourSheet(Profile.CreateLinearProfile(blank.Length))
-                            {
-                                Name = blank.Name,
-                                Notation = blank.Denotation,
-                                MaterialType = blank.Material.ToString(),
-                                Count = blank.Amount
-                            });
+                            // A bar is a linear sheet of the blank's length (a linear project takes
+                            // only rectangular sheets).
+                            project.AddSheet(RectangularSheet.CreateLinearSheet(blank.Name, blank.Denotation, blank.Material.ToString(), blank.Length, blank.Amount));
                         }
                         break;
 
@@ -450,7 +444,8 @@ namespace SelroLia.Nesting.DOCs
                         }
                         else if(proj.IsFigureType())
                         {
-                            foreach (var rest in layout.FigureRests.Where((rst) => rst.Area >= proj.FigureParams.RestMinimalArea))
+                            // FigureRests is null on layouts calculated without rests.
+                            foreach (var rest in (layout.FigureRests ?? new List<SheetFigureRest>()).Where((rst) => rst.Area >= proj.FigureParams.RestMinimalArea))
                             {
                                 var scrap = scrapRef.CreateReferenceObject() as ScrapObject;
                                 scrap.Name = "ДО-" + layout.Sheet.Name;

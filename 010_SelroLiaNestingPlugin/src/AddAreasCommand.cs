@@ -8,7 +8,7 @@ namespace SelroLia.Nesting.Plugin
 {
 	/// <summary>
 	/// Interactive picking of areas; collects picked areas and hands the whole list to the callback
-	/// only when the user presses Finish.
+	/// when the user presses Finish or Ok.
 	/// </summary>
 	class AddAreasCommand : PluginCommand
 	{
@@ -83,14 +83,14 @@ namespace SelroLia.Nesting.Plugin
 						_inputBuffer.Add(e.SelectedObject as Area);
 					}
 					break;
-				// Finish is the only path that calls the callback, even with an empty buffer; Ok
-				// and Abort end the command without importing.
+				// Finish and Ok call the callback, even with an empty buffer; Abort ends the
+				// command without importing.
 				case KeyCode.Finish:
+				case KeyCode.OkCommand:
 					_onInputFinish.Invoke(_inputBuffer);
 					Terminate();
 					break;
 				case KeyCode.AbortCommand:
-				case KeyCode.OkCommand:
 					Terminate();
 					break;
 			}

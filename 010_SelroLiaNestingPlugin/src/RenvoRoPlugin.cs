@@ -134,7 +134,7 @@ namespace SelroLia.Nesting.Plugin
 				return;
 
 			// When the clicked object is an area, items are added without checking the selection;
-			// otherwise they appear only if the document selection holds at least one area.
+			// otherwise they appear only if the document selection holds at least one area. Never in linear mode.
 			if (!_form.IsInLinearMode() && args.Object is Area)
 			{
 				args.Menu.AppendSeparator();
@@ -143,7 +143,7 @@ namespace SelroLia.Nesting.Plugin
 			}
 			else
 			{
-				if (args.View == null || args.View.Document == null || args.View.Document.Selection == null)
+				if (_form.IsInLinearMode() || args.View == null || args.View.Document == null || args.View.Document.Selection == null)
 					return;
 
 				List<Area> selAreas = args.View.Document.Selection.GetAllObjects().OfType<Area>().ToList();

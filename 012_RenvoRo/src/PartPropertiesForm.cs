@@ -283,10 +283,9 @@ namespace RenvoRo
                 int row = partPropsTable.GetRow(partPriority);
                 partPropsTable.RowStyles[row].Height = 0;
             }
-            else
-            {
-                partPriority.Value = partdef.Priority;
-            }
+
+            // OK writes the priority back, so it is loaded even while its row is hidden.
+            partPriority.Value = partdef.Priority;
 
             if (_linearMode)
             {
@@ -352,6 +351,7 @@ namespace RenvoRo
                 }
                 else
                 {
+                    partAllowTurn.Checked = !partdef.DisableTurn;
                     partInheritAngle.Checked = false;
                     partInheritAngle.Enabled = false;
                     partStepAngle.Enabled = false;
@@ -648,6 +648,7 @@ namespace RenvoRo
 
             _currentPart.Name = partName.Text;
             _currentPart.Notation = partNotation.Text;
+            _currentPart.MaterialType = partMaterial.Text;
             _currentPart.Count = Convert.ToInt32(partCount.Value);
             _currentPart.CountToStock = Convert.ToInt32(partCountToStock.Value);
 

@@ -85,6 +85,7 @@ namespace RenvoRo
                 figCollarWidthValue.Value = Convert.ToDecimal(_currentProject.FigureParams.MaterialMargin);
                 figRestMinAreaValue.Value = Convert.ToDecimal(_currentProject.FigureParams.RestMinimalArea);
                 figAllowPartInPart.Checked = _currentProject.FigureParams.PartInPartMode;
+                figCalculateRests.Checked = _currentProject.FigureParams.CalculateRests;
                 figDirectionCB.SelectedIndex = (int)_currentProject.FigureParams.Direction;
                 figStartingCorner.SelectedIndex = (int)_currentProject.FigureParams.StartFrom;
                 figEnableMinimizeCutLength.Checked = _currentProject.FigureParams.MinimizeCutLength;
@@ -227,6 +228,8 @@ namespace RenvoRo
             // rows from the previous binding.
             gridViewDefects.DataSource = null;
             _defectsListView = new DefectsListView(_currentProject.GetDefects(sheetId));
+            // Grid edits change the defects in place, so the project is marked changed here.
+            _defectsListView.ListChanged += (s, e) => { if (e.ListChangedType == ListChangedType.ItemChanged) _currentProject.SetChanged(); };
             BindingSource defectsBindingSource = new BindingSource { DataSource = _defectsListView };
             gridViewDefects.DataSource = defectsBindingSource;
         }

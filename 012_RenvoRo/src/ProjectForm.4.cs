@@ -37,6 +37,13 @@ namespace RenvoRo
                 return;
             }
 
+            // Standalone, closing ends the program, so unsaved changes are offered for saving.
+            if (!AskForSave())
+            {
+                e.Cancel = true;
+                return;
+            }
+
             base.OnFormClosing(e);
         }
 
@@ -260,11 +267,12 @@ namespace RenvoRo
                 {
                     // In guillotine projects a sheet that still carries defects cannot be removed;
                     // the whole delete stops at the first such sheet. Sheets visited earlier in
-                    // the loop have already been removed from the project, but their grid rows
-                    // stay until the table is next refreshed.
+                    // the loop have already been removed from the project, so the table is
+                    // refreshed to drop their rows.
                     if (_currentProject.IsGuillotineType() && _currentProject.HasAnyDefects(twodim.GetObjectID()))
                     {
                         ShowErrorBox(Resources.Str_DeleteBilletWithDefectErr);
+                        UpdateSheetsTableView();
                         return;
                     }
 

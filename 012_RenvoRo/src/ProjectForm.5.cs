@@ -354,6 +354,7 @@ namespace RenvoRo
 					if (part == null)
 						return;
 					part.ResetSimplification();
+					_currentProject.SetChanged();
 					_partControl.ShowPart(part);
 				}
 			}

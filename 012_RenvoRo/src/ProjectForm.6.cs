@@ -534,6 +534,7 @@ namespace RenvoRo
                 return;
 
             _currentProject.Settings.ImportLayerNameForParts = guilLayerNameSetting.Text;
+            _currentProject.SetChanged();
         }
 
 		private void figLayerNameSetting_TextChanged(object sender, EventArgs e)

@@ -402,7 +402,7 @@ namespace RenvoRo
 				}
 
 				// размеры обновляются только для созданного листа
-				if (_currentSheet is SelroLia.Nesting.Data.RectangularSheet)
+				else if (_currentSheet is SelroLia.Nesting.Data.RectangularSheet)
 				{
 					// Unparseable text keeps the sheet's current size. The rectangle is rebuilt as
 					// a new object rather than resized in place.
@@ -449,12 +449,13 @@ namespace RenvoRo
 			if (_sheetMaterialState.ValueChanged())
 				_multipleResult.ForEach(x => x.MaterialType = sheetMaterial.Text);
 			// Every sheet falls back to its own current length when the text is not a number.
-			// Sheets with different lengths therefore stay different after invalid input.
+			// Sheets with different lengths therefore stay different after invalid input. A linear
+			// sheet keeps its length in Width.
 			if (_sheetHeightState.ValueChanged())
 				_multipleResult.ForEach(x =>
 				{
-					double tmp = (x as SelroLia.Nesting.Data.RectangularSheet).Length;
-					(x as SelroLia.Nesting.Data.RectangularSheet).Length = SelroLia.Nesting.Core.ParseNumbers.GetDouble(sheetHeight.Text, tmp);
+					double tmp = (x as SelroLia.Nesting.Data.RectangularSheet).Width;
+					(x as SelroLia.Nesting.Data.RectangularSheet).Width = SelroLia.Nesting.Core.ParseNumbers.GetDouble(sheetHeight.Text, tmp);
 				});
 			if (_sheetExcludeState.ValueChanged())
 				_multipleResult.ForEach(x => x.Exclude = sheetExclude.Checked);

@@ -56,6 +56,8 @@ namespace SelroLia
 		public void HostDocumentOpened(DocumentEventArgs args) => DocumentOpenEventHandler(args);
 		public void HostDocumentCreated(DocumentEventArgs args) => NewDocumentCreatedEventHandler(args);
 		public void HostExiting(CancelEventArgs args) => OnExiting(args);
+		/// <summary>The host unloads the plug-in: it gets no more host events such as help-window openings.</summary>
+		public void HostUnload() => Application.Plugins.Remove(this);
 
 		protected void RegisterIcon(Guid id, Stream stream)
 		{

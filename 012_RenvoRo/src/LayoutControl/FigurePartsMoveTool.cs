@@ -140,7 +140,9 @@ namespace RenvoRo.LayoutControl
             _cursorTempProfile = _partProfile.CopyAt(Transformation.TranslationPoint(drag), true);
             _cursorTempBoundRect = Rect.MoveBy(_partProfileBoundRect, drag);
             _redZones = _view.GetIntersectionsWithPartPositions(_cursorTempProfile, _cursorTempBoundRect, _partProfile).ToList();
-            _redZones.AddRange(_view.GetDifferenceWithSheets(_cursorTempProfile, _cursorTempBoundRect));
+            // The box of the part's own place picks only its own sheet: the move keeps the part's
+            // sheet, so landing on another sheet is a red zone too.
+            _redZones.AddRange(_view.GetDifferenceWithSheets(_cursorTempProfile, _partProfileBoundRect));
             ClipperProfileCache.Remove(new[] { _cursorTempProfile });
             OnMovingEvent?.Invoke(this, new EventArgs());
             return true;

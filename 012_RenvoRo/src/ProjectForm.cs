@@ -465,7 +465,7 @@ namespace RenvoRo
 
             grid.AddTextBoxColumn("Name", Resources.Str_Name, 80, Resources.Str_Name);
             // Notation uses the same header and tooltip text as Name.
-            grid.AddTextBoxColumn("Notation", Resources.Str_Name, 60, Resources.Str_Name);
+            grid.AddTextBoxColumn("Notation", Resources.Str_PartNotation, 60, Resources.Str_PartNotation);
             grid.AddTextBoxColumn("Material", Resources.Str_Material, 50, Resources.Str_Material);
 
             if (_currentProject.IsFigureType() || _currentProject.IsGuillotineType())
@@ -530,7 +530,7 @@ namespace RenvoRo
             grid.RowHeadersDefaultCellStyle.Padding = new System.Windows.Forms.Padding(2);
 
             grid.AddTextBoxColumn("Name", Resources.Str_Name, 167, Resources.Str_Name);
-            grid.AddTextBoxColumn("Notation", Resources.Str_Name, 132, Resources.Str_Name);
+            grid.AddTextBoxColumn("Notation", Resources.Str_PartNotation, 132, Resources.Str_PartNotation);
             grid.AddTextBoxColumn("Material", Resources.Str_Material, 132, Resources.Str_Material);
             grid.AddTextBoxColumn("SheetNumber", Resources.Str_Number, 65, Resources.Str_OrdinalNumberBillet, DataGridViewContentAlignment.MiddleRight);
             grid.AddTextBoxColumn("KIM", Resources.Str_KIM, 86, Resources.Str_CoefficientUtilizationMaterial, DataGridViewContentAlignment.MiddleRight).DefaultCellStyle.Format = _tableKIMFormat;

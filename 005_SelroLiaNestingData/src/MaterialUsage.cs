@@ -47,9 +47,10 @@ namespace SelroLia.Nesting.Data
             UsedSheets += other.UsedSheets;
             UsedPartsToStock += other.UsedPartsToStock;
             // Area-weighted mean: 0.8 over 100 and 0.5 over 300 gives (80 + 150) / 400 = 0.575. If
-            // both areas are zero the division yields NaN.
+            // both areas are zero the division yields NaN. The merged area weighs the next merge.
             KIM = ( KIM * _totalArea + other.KIM * other._totalArea ) / ( _totalArea + other._totalArea );
             EffectiveKIM = ( EffectiveKIM * _totalArea + other.EffectiveKIM * other._totalArea ) / ( _totalArea + other._totalArea );
+            _totalArea += other._totalArea;
         }
 
         private double _totalArea;

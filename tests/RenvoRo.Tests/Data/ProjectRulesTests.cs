@@ -104,5 +104,16 @@ namespace RenvoRo.Tests.Data
             project.DropResult();
             Assert.False(project.HasResult());
         }
+
+        [Fact]
+        public void AMaterialsUsageIsTheAreaWeightedMeanOfAllItsSheets()
+        {
+            var layouts = new[] { (0.8, 0.9), (0.8, 0.9), (7 / 15.0, 0.6) }.Select(k =>
+                new SheetLayout(1, 0, new Rect(0, 0, 3000, 1), 3000, "steel") { KIM = k.Item1, EffectiveKIM = k.Item2 }).ToList();
+            var usage = new NestingResult(6, 0, 3, 0, 0, layouts, 0).MaterialsUsage().Single();
+
+            Assert.Equal(6200 / 9000.0, usage.KIM, 6);
+            Assert.Equal(0.8, usage.EffectiveKIM, 6);
+        }
     }
 }

@@ -559,8 +559,8 @@ namespace SelroLia.Nesting.DOCs
 
             foreach (var semiproduct in projectObject.Semiproducts.OfType<SemiproductObject>())
             {
-                // Width is required only for types other than ByLinears and BySheets. Length is
-                // required for every type except BySheets.
+                // Width is required only for types other than LinearCutting and FigureCutting. Length is
+                // required for every type except FigureCutting.
                 if (semiproduct.Width <= 0 && projType != ProjectNestingType.LinearCutting && projType != ProjectNestingType.FigureCutting)
                 {
                     throw new ApplicationException(string.Format("Не указана ширина полуфабриката '{0}'.", semiproduct));

@@ -83,8 +83,6 @@ namespace SelroLia.Model
 		public ObjectType GroupType { get; set; }
 		public IEnumerable<ParentObject> Parents => _parents;
 
-		public void AddParent(ModelObject parent) => _parents.Add(new ParentObject(parent));
-
 		public virtual double? GetRealProperty(string name) => null;
 	}
 

@@ -53,7 +53,6 @@ namespace SelroLia
 		public void HostContextMenu(TrackingContextPopupMenuEventArgs args) => TrackingContextPopupMenuEventHandler(args);
 		public Document HostImportFile(string fileName) => ImportFile(fileName);
 		public void HostHelpOpening(HelpWindowOpeningEventArgs args) => HelpWindowOpeningEventHandler(args);
-		public void HostDocumentOpened(DocumentEventArgs args) => DocumentOpenEventHandler(args);
 		public void HostDocumentCreated(DocumentEventArgs args) => NewDocumentCreatedEventHandler(args);
 		public void HostExiting(CancelEventArgs args) => OnExiting(args);
 		/// <summary>The host unloads the plug-in: it gets no more host events such as help-window openings.</summary>

@@ -116,6 +116,7 @@ namespace SelroLia.Nesting.AnyShape
       {
         // Start blocks while the engine runs. The finish callback fills _lastResult, which is
         // returned once Start comes back.
+        _lastResult = null;
         _anyObj.Start();
       }
       catch (AccessViolationException)
@@ -123,9 +124,8 @@ namespace SelroLia.Nesting.AnyShape
         // A native access violation is reported as a null result instead of ending the process.
         return null;
       }
-			// This is whatever OnFinish stored last. If the finish callback did not fire during
-			// this Start, it holds the previous run's layouts, or null if there was no earlier
-			// run.
+			// This is whatever OnFinish stored during this Start. If the finish callback did not
+			// fire, it is null.
 			return _lastResult;
 		}
 

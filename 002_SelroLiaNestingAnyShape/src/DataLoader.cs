@@ -154,7 +154,7 @@ namespace SelroLia.Nesting.AnyShape
 
                 case( CircleContour circOuter ):
                 {
-                    fixedOuter = new FigureContour( circOuter );
+                    fixedOuter = FixContourForAnyShape( new FigureContour( circOuter ) ) as FigureContour;
                     break;
                 }
 

@@ -48,14 +48,17 @@ namespace SelroLia.Nesting.CAD
                 throw new ApplicationException("Fail to open file. " + filename);
             }
 
-            // Any failure in building Import is swallowed, so _cadImport can stay null while _doc
-            // is open. Every forwarding method below then throws a NullReferenceException.
+            // Any failure in building Import closes _doc and is passed on to the caller, so the
+            // object is never left without _cadImport.
             try
             {
                 _cadImport = new Import(_doc, projectUnits, layerName, auxLinesLayerName, auxTextsLayerName);
             }
             catch (Exception)
             {
+                _doc.Dispose();
+                _doc = null;
+                throw;
             }
 
         }

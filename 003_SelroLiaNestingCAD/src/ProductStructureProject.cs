@@ -197,7 +197,7 @@ namespace SelroLia.Nesting.CAD
                 }
             }
 
-            // Keyed by a text signature so rows with equal attributes merge into one definition.
+            // Keyed by a text signature when combining, so rows with equal attributes merge into one definition.
             Dictionary<string, PartDefinition> parts = new Dictionary<string, PartDefinition>();
 
             foreach (RowElement part in prod.GetAllRowElements())
@@ -242,11 +242,11 @@ namespace SelroLia.Nesting.CAD
 
                 // Sizes are formatted to at most five decimals, so values differing only beyond
                 // that merge; for example 100.000001 and 100 both give "100".
-                string hash = $"{name}-{notation}-{width:0.#####}-{length:0.#####}-{type}-{material}";
+                string hash = combineIdenticalParts ? $"{name}-{notation}-{width:0.#####}-{length:0.#####}-{type}-{material}" : parts.Count.ToString();
 
                 if (parts.ContainsKey(hash))
                 {
-                    // Duplicates add their counts; this runs regardless of combineIdenticalParts.
+                    // Duplicates add their counts; this runs only when combineIdenticalParts is set.
                     parts[hash].Count += count;
                 }
                 else

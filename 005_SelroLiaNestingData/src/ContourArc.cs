@@ -133,11 +133,12 @@ namespace SelroLia.Nesting.Data
 		}
 
 		/// <summary>
-		/// Called after Begin and End have been swapped while Ccw is kept, so the new sweep is
+		/// Called after Begin and End have been swapped; Ccw is toggled, so the new sweep is
 		/// measured from the swapped ends.
 		/// </summary>
 		protected override void doSwapDirection()
 		{
+			Ccw = !Ccw;
 			Angle = Point.AngleBetween(
 				Begin - Center,
 				End - Center);
@@ -146,13 +147,21 @@ namespace SelroLia.Nesting.Data
 		}
 
 		/// <summary>
-		/// The base class has already moved Begin and End; Ccw is left unchanged, so a mirroring
-		/// transformation does not flip the direction.
+		/// The base class has already moved Begin and End; a mirroring transformation flips Ccw.
 		/// </summary>
 		protected override void doApply(Transformation tr)
 		{
 			Center = tr.Apply(Center);
 			Radius *= tr.GetScale();
+			if (tr.IsImproper())
+			{
+				Ccw = !Ccw;
+				Angle = Point.AngleBetween(
+					Begin - Center,
+					End - Center);
+				if (!Ccw)
+					Angle -= 2*Math.PI;
+			}
 		}
 
 		public double BeginPhase()

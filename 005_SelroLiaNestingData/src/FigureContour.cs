@@ -222,7 +222,8 @@ namespace SelroLia.Nesting.Data
 
         /// <summary>
         /// Builds new elements from transformed points instead of cloning and applying. An arc's
-        /// radius is multiplied by the transformation's scale.
+        /// radius is multiplied by the transformation's scale,
+        /// and a mirroring transformation turns its sense of rotation.
         /// </summary>
         protected override Contour doCopyAt(Transformation tr)
         {
@@ -247,7 +248,7 @@ namespace SelroLia.Nesting.Data
                     if (ca != null)
                     {
                         to = new ContourArc(tr.Apply(ca.Begin), tr.Apply(ca.End), tr.Apply(ca.Center),
-                            ca.Radius*tr.GetScale(), ca.Ccw);
+                            ca.Radius*tr.GetScale(), ca.Ccw != inverse);
                     }
                     else
                     {

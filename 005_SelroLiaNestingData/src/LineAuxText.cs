@@ -143,7 +143,12 @@ namespace SelroLia.Nesting.Data
         {
             // The clone shares the corner points, which is safe because doApply assigns new points
             // rather than mutating them.
-            return new ParagraphAuxText(TextValue, LeftTopPoint, RightBottomPoint, Angle, Style, TfId, LayerName);
+            return new ParagraphAuxText(TextValue, LeftTopPoint, RightBottomPoint, Angle, Style, TfId, LayerName)
+            {
+                EmptyRectAction = EmptyRectAction,
+                FitWidthAction = FitWidthAction,
+                FitHeightAction = FitHeightAction
+            };
         }
 
         protected override void doApply(Transformation tr)

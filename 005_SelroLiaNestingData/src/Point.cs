@@ -27,6 +27,14 @@ namespace SelroLia.Nesting.Data
             return other.X == X && other.Y == Y;
         }
 
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return (X.GetHashCode() * 397) ^ Y.GetHashCode();
+            }
+        }
+
         public double X { get; set; }
         public double Y { get; set; }
 

@@ -580,6 +580,14 @@ namespace SelroLia.Nesting.DOCs
                     throw new ApplicationException(string.Format("Не указан материал для полуфабриката '{0}'.", semiproduct));
                 }
             }
+
+            foreach (var blank in projectObject.Blanks.OfType<BlankObject>())
+            {
+                if (blank.Material == null)
+                {
+                    throw new ApplicationException(string.Format("Не указан материал для заготовки '{0}'.", blank));
+                }
+            }
         }
 
 

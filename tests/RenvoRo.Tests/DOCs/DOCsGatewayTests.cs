@@ -184,12 +184,23 @@ namespace RenvoRo.Tests.DOCs
         public void AnInvalidServerProjectIsReportedAndLeavesTheProjectUnfilled()
         {
             NewServerProject(ProjectNestingType.GuillotineCutting, 0, false);
-            Semi("shelf", 300, 500, 4).Material = null;
+            var shelf = Semi("shelf", 300, 500, 4);
+            shelf.Material = null;
             var project = new Project(ProjectNestingType.GuillotineCutting, _server.SystemFields.Guid);
             using (var d = new Dialogs())
             {
                 Gateway.LoadDataFromDOCsProject(project);
                 Assert.Contains(d.Shown, s => s.Contains("shelf"));
+            }
+            Assert.Empty(project.Parts);
+
+            // A blank without a material is refused the same way.
+            shelf.Material = _steel;
+            Blank("sheet", 1000, 1000, 1).Material = null;
+            using (var d = new Dialogs())
+            {
+                Gateway.LoadDataFromDOCsProject(project);
+                Assert.Contains(d.Shown, s => s.Contains("sheet"));
             }
             Assert.Empty(project.Parts);
         }

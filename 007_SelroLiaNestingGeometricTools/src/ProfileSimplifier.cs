@@ -158,9 +158,9 @@ namespace SelroLia.Nesting.GeometricTools {
                 outLines.Add(new ContourLine(vertex[i], vertex[i + 1]));
             }
 
-            // If the run closes on itself, the closing edge from the last kept vertex back to the
-            // first is added.
-            if (Point.AreNear(lines.Last().End, lines.First().Begin, _eps1)) {
+            // If the run closes on itself and the last kept vertex is not already the first, the
+            // closing edge from the last kept vertex back to the first is added.
+            if (Point.AreNear(lines.Last().End, lines.First().Begin, _eps1) && !Point.AreNear(vertex.Last(), vertex.First(), _eps1)) {
                 outLines.Add(new ContourLine(vertex.Last(), vertex.First()));
             }
             return outLines;

@@ -69,7 +69,7 @@ namespace RenvoRo.Tests.Geometry
 
             const double flexure = 1;
             var simplified = ProfileSimplifier.Simplify(original, ProfileSimplifier.Method.ByLines, flexure);
-            var kept = ((FigureContour)simplified.Contours.Single()).Objects.Where(o => o.Begin.DistanceTo(o.End) > 0).ToList();
+            var kept = ((FigureContour)simplified.Contours.Single()).Objects;
             // Once the rest of the ripple fits the chord back to the start, no more vertices are kept.
             Assert.Equal(new double[] { 0, 0, 20, 20, 19, 18 }, kept.Select(o => o.Begin.X));
             foreach (var p in points)

@@ -285,11 +285,11 @@ namespace SelroLia.Nesting.Graphics
         public void DrawWaveAuxLine(SegmentAuxLine segmentLine, float width)
         {
             // The number of waves depends on the mode. ByLength fits whole waves of info.Length,
-            // with the fraction dropped. Otherwise it is info.Number.
+            // with the fraction dropped, but never fewer than one. Otherwise it is info.Number.
             var length = segmentLine.End.DistanceTo(segmentLine.Begin);
             var info = segmentLine.Style.LineWaveInfo.Value;
 
-            var nums = info.WaveType == AuxLineStyle.WaveInfo.Type.ByLength ? (int)(length / info.Length) : info.Number;
+            var nums = info.WaveType == AuxLineStyle.WaveInfo.Type.ByLength ? Math.Max(1, (int)(length / info.Length)) : info.Number;
             var height = info.Height;
 
             // The slope is the negative reciprocal of the segment's slope, so cos and sin give a

@@ -177,6 +177,7 @@ namespace SelroLia.Nesting.NestLib
         {
             try
             {
+                this._stopped = false;
                 this._dataLoader = new DataLoader(figureParams);
                 this._resultSummarizer = new ResultSummarizer();
 
@@ -271,7 +272,7 @@ namespace SelroLia.Nesting.NestLib
                 ReturnCode = CoreApi.NSetExactDistance(ExactDistanceType.EXACT_ON);
 
                 // Enabling Accurate Nesting adds additional iterations to the nesting which reduce performance without being neccessary for non-Reduce Cut Length nesting
-                if (!figureParams.MinimizeCutLength && !figureParams.EnableExactNesting)
+                if (figureParams.MinimizeCutLength)
                     ReturnCode = CoreApi.NSetAccuNest(Bool.TRUE);
             }
 

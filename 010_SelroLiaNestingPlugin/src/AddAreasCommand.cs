@@ -75,12 +75,13 @@ namespace SelroLia.Nesting.Plugin
 			{
 				case KeyCode.PseudoMouseEvent:
 				case KeyCode.PseudoKeyEvent:
-					// A picked area label is not an Area, so the cast yields null and a null entry
-					// goes into the list passed to the callback.
-					if (e.SelectedObject != null)
+					// A picked area label is not an Area, so the cast yields null and nothing
+					// is added to the list passed to the callback.
+					Area pickedArea = e.SelectedObject as Area;
+					if (pickedArea != null)
 					{
 						_state = CommandState.AtLeastOneSelected;
-						_inputBuffer.Add(e.SelectedObject as Area);
+						_inputBuffer.Add(pickedArea);
 					}
 					break;
 				// Finish and Ok call the callback, even with an empty buffer; Abort ends the

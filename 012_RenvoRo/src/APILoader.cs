@@ -22,7 +22,11 @@ namespace RenvoRo {
       // rather than beside this program.
       AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(AssemblyResolve);
       
-      InitializeSelroLiaCADAPI();
+      if (!InitializeSelroLiaCADAPI()) {
+        AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(AssemblyResolve);
+        _folder = null;
+        throw new InvalidOperationException("CAD session could not be opened");
+      }
     }
 
     /// <summary>
@@ -93,7 +97,7 @@ namespace RenvoRo {
         string name = args.Name;
         int pos = name.IndexOf(",");
         if (pos > 0) name = name.Substring(0, pos);
-        if (!Path.HasExtension(name)) name = Path.ChangeExtension(name, "dll");
+        if (!name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase)) name = name + ".dll";
         string fileName = Path.Combine(_folder, name);
         if (!File.Exists(fileName)) return null;
         return Assembly.LoadFile(fileName);

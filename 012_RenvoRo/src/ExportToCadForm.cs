@@ -53,8 +53,8 @@ namespace RenvoRo
             }
 
             // The field is static, so the choice accepted with the last OK comes back the next
-            // time the dialog opens.
-            this.cmbPrototype.SelectedIndex = _prototypeIndex;
+            // time the dialog opens, if that entry still exists.
+            this.cmbPrototype.SelectedIndex = _prototypeIndex < this.cmbPrototype.Items.Count ? _prototypeIndex : 0;
 
             // A null report path means no report; any other value, even an empty string, checks
             // the box.

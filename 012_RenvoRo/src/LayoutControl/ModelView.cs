@@ -430,7 +430,7 @@ namespace RenvoRo.LayoutControl
 
 		public void OnResize(Size newWindowSize)
 		{
-			if (_sheetPlacements.Count == 0)
+			if (_sheetPlacements.Count == 0 || newWindowSize.Width <= 0 || newWindowSize.Height <= 0)
 				return;
 
 			// Sheets are laid out again for the new aspect ratio, and the view matrix is replaced.

@@ -69,7 +69,7 @@ namespace RenvoRo.LayoutControl
             // Only visible leftovers that intersect the strip are passed on, so subscribers never
             // receive untouched regions.
             var rests = BooleanOperation.FilterByIntersection(View.VisibleFigureRestProfiles, profile).ToList();
-            OnFinishedEvent?.Invoke(this, new FinishedEventArgs(GetCommitedInput(), profile, rests));
+            OnFinishedEvent?.Invoke(this, new FinishedEventArgs(GetCommitedInput().ToList(), profile, rests));
         }
 
         public Profile GetProfile()

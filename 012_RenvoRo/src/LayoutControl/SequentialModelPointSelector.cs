@@ -102,7 +102,7 @@ namespace RenvoRo.LayoutControl
                     {
                         FinishInput();
                     }
-                    else
+                    else if (_uncommitedPoint != null)
                     {
                         _input.Add(_uncommitedPoint);
                         // Reaching the point limit finishes immediately. With a limit of 2, the

@@ -362,6 +362,11 @@ namespace RenvoRo.Tests.UI
 
                 Assert.Equal(2, layout.FigureRests.Count);
                 Assert.Equal(area - 2 * 5 * 200, layout.FigureRests.Sum(r => r.Area), 0);
+
+                // A click before the pointer moves again starts no new cut.
+                Mouse(view, "Click", MouseButtons.Left, b);
+                Mouse(view, "Move", MouseButtons.None, a);
+                Assert.Empty(Ui.Get<List<Point>>(Ui.Get<object>(view, "_restCutterTool"), "_input"));
             }
         }
 

@@ -558,6 +558,11 @@ namespace RenvoRo
                 }
             }
 
+            if (_partRotationStepState != null && _partRotationStepState.ValueChanged())
+            {
+                _multipleResult.ForEach(x => x.AngleStep = Convert.ToDouble(partStepAngle.Value));
+            }
+
             if (_partPriorityState.ValueChanged())
             {
                 _multipleResult.ForEach(x => x.Priority = (uint)partPriority.Value);
@@ -614,6 +619,11 @@ namespace RenvoRo
             if (_partExcludeState != null && _partExcludeState.ValueChanged())
             {
                 _multipleResult.ForEach(x => x.Exclude = partExclude.Checked);
+            }
+
+            if (_partRotationStepState != null && _partRotationStepState.ValueChanged())
+            {
+                _multipleResult.ForEach(x => x.AngleStep = Convert.ToDouble(partStepAngle.Value));
             }
 
             if (_partPriorityState.ValueChanged())
@@ -682,7 +692,11 @@ namespace RenvoRo
 
             _currentPart.Color = new PartColor(partColor.BackColor);
             _currentPart.Exclude = partExclude.Checked;
-            _currentPart.OverturnAllowed = partAllowOverturn.Checked;
+            if (_overturnAvailable)
+            {
+                _currentPart.OverturnAllowed = partAllowOverturn.Checked;
+            }
+
             _currentPart.Priority = (uint)partPriority.Value;
         }
 

@@ -163,6 +163,17 @@ namespace RenvoRo.Tests.UI
                 Assert.Equal(new[] { 7, 7 }, project.Parts.Select(p => p.Count));
                 Assert.Equal(new[] { "Plate", "Part 2" }, project.Parts.Select(p => p.Name));
             }
+
+            // In a figure project the step angle goes to every selected part.
+            using (var form = Start())
+            {
+                Ui.Click(form, "AddPartButton_Click");
+                Ui.Click(form, "AddPartButton_Click");
+                Select(Grid(form, "gridViewParts"), 0, 1);
+                using (Fill("btnOK_Click", f => Control<NumericUpDown>(f, "partStepAngle").Value = 15))
+                    Ui.Click(form, "propertiesToolStripMenuItem_Click");
+                Assert.Equal(new[] { 15d, 15d }, Project(form).Parts.Select(p => p.AngleStep));
+            }
         }
 
         [Fact]
@@ -174,10 +185,11 @@ namespace RenvoRo.Tests.UI
                     Ui.Click(form, "AddPartButton_Click");
                     var part = Project(form).Parts[0];
                     part.Priority = 3;
+                    part.OverturnAllowed = true;
                     Select(Grid(form, "gridViewParts"), 0);
                     using (Fill("btnOK_Click", f => { }))
                         Ui.Click(form, "propertiesToolStripMenuItem_Click");
-                    Assert.Equal((3u, false, 1), (part.Priority, part.DisableTurn, part.Count));
+                    Assert.Equal((3u, false, 1, true), (part.Priority, part.DisableTurn, part.Count, part.OverturnAllowed));
                 }
         }
 

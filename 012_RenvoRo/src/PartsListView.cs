@@ -106,14 +106,16 @@ namespace RenvoRo
 			_sortDirection = direction;
 			_isSorted = true;
 
-			// Sorts ascending by the named property, then reverses for descending. No ListChanged
-			// is raised here, so a bound grid sees the new order only on its next refresh.
+			// Sorts ascending by the named property, then reverses for descending. A Reset is
+			// raised afterwards so a bound grid reloads its rows in the new order.
 			this.InnerList.Sort(new ObjectPropertyComparer(property.Name));
 
 			if (direction == ListSortDirection.Descending)
 			{
 				this.InnerList.Reverse();
 			}
+
+			OnListChanged(resetEvent);
 		}
 
 		public void AddIndex(PropertyDescriptor property)

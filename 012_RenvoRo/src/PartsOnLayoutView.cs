@@ -135,6 +135,8 @@ namespace RenvoRo
 			{
 				this.InnerList.Reverse();
 			}
+
+			OnListChanged(resetEvent);
 		}
 
 		int IBindingList.Find(PropertyDescriptor property, object key)

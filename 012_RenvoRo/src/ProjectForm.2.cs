@@ -793,10 +793,9 @@ namespace RenvoRo
                 }
                 else if (result == DialogResult.Yes)
                 {
-                    // Yes returns true whatever the save outcome, so a failed or cancelled save
-                    // dialog still lets the caller continue.
-                    SaveCurrentProjectToFile();
-                    return true;
+                    // Yes returns the save outcome, so a failed or cancelled save dialog stops
+                    // the caller.
+                    return SaveCurrentProjectToFile();
                 }
                 else
                 {

@@ -351,6 +351,11 @@ namespace RenvoRo.Tests.UI
                     Assert.Equal(new[] { Box("Str_SaveChanges") }, d.Shown);
                 }
                 Assert.False(form.IsDisposed);
+                // Yes, then cancelling the save dialog, keeps the window open.
+                var answers = new System.Collections.Generic.Queue<DialogResult>(new[] { DialogResult.Yes, DialogResult.Cancel });
+                using (new Dialogs(f => answers.Dequeue()))
+                    form.Close();
+                Assert.False(form.IsDisposed);
                 using (new Dialogs(f => DialogResult.No))
                     form.Close();
                 Assert.True(form.IsDisposed);

@@ -24,10 +24,10 @@ namespace SelroLia.Nesting.AnyShape
             for( int i = 0; i < _anyObj.TotalNumberOfUtilizedStock; i++ )
             {
                 Int32 totNumberOfUtilizedParts = 0;
-                Int32 numberOfUtilizedParts = 0;
+                Int32 stockIndex = 0;
                 Int32 stockID = 0;
 
-                _anyObj.NumberOfUtilizedParts( i, out totNumberOfUtilizedParts, out numberOfUtilizedParts, out stockID );
+                _anyObj.NumberOfUtilizedParts( i, out totNumberOfUtilizedParts, out stockIndex, out stockID );
 
                 int stockRealInd = stockID;
  
@@ -43,32 +43,32 @@ namespace SelroLia.Nesting.AnyShape
 
                 for( int j = 0; j < totNumberOfUtilizedParts; j++ )
                 {
-                    //глобальные номера части и заготовки, под которой находится часть
-                    int aPartIndex;
-                    int aStockIndex;
+                    int type;
+                    int numberOfVertices;
 
-                    double dx;
-                    double dy;
-                    Double fKc;
+                    double centerX;
+                    double centerY;
+                    Double radius;
                     Double fAngle;
 
                     int isPartOverturned;
-                    int figureIndex;
+                    int numberOfHoles;
 
                     //координаты позиции части
                     double posX;
                     double posY;
 
-                    int internalPartIndex;
-                    int internalStockIndex;
-                    int internalSheetID;
-                    int internalFigureID;
+                    int partStockIndex;
+                    int partIndex;
+                    //глобальные номера части и заготовки, под которой находится часть
+                    int sheetID;
+                    int partID;
 
-                    _anyObj.GetUtilizedPart( i, j, out aPartIndex, out aStockIndex, out dx, out dy, out fKc, out fAngle, out isPartOverturned, out figureIndex, out posX, out posY, out internalPartIndex, out internalStockIndex, out internalSheetID, out internalFigureID );
+                    _anyObj.GetUtilizedPart( i, j, out type, out numberOfVertices, out centerX, out centerY, out radius, out fAngle, out isPartOverturned, out numberOfHoles, out posX, out posY, out partStockIndex, out partIndex, out sheetID, out partID );
 
-                    // Parts are grouped by the figure ID returned by the engine, so every copy of
+                    // Parts are grouped by the part ID returned by the engine, so every copy of
                     // one definition shares one counter.
-                    int glPartInd = internalFigureID; //an external point of view on part index
+                    int glPartInd = partID; //an external point of view on part index
 
                     if( partCntr.ContainsKey( glPartInd ) )
                         partCntr[glPartInd]++;
@@ -82,11 +82,10 @@ namespace SelroLia.Nesting.AnyShape
 
                 Int32 returnStockIndx = 0; //вых параметр стокID из
 
-                // AreaCovered overwrites numberOfUtilizedParts. Only the usage ratio is kept from
-                // this call.
-                numberOfUtilizedParts = 0;
+                // AreaCovered overwrites stockIndex. Only the usage ratio is kept from this call.
+                stockIndex = 0;
                 Double outKIM;
-                _anyObj.AreaCovered( i, out outKIM, out numberOfUtilizedParts, out returnStockIndx );
+                _anyObj.AreaCovered( i, out outKIM, out stockIndex, out returnStockIndx );
                 layout.KIM = outKIM;
 
                 results.Add( layout );

@@ -819,7 +819,7 @@ namespace RenvoRo
 
             double oldValue = _currentProject.FigureParams.PartDistance;
 
-            _currentProject.FigureParams.PartDistance = System.Convert.ToDouble(figClearenceValue.Value); ;
+            _currentProject.FigureParams.PartDistance = System.Convert.ToDouble(figClearenceValue.Value);
 
             if (oldValue != _currentProject.FigureParams.PartDistance)
                 _currentProject.SetChanged();

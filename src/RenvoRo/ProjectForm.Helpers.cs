@@ -532,7 +532,7 @@ namespace RenvoRo
                 this.Location.X,
                 this.Location.Y,
                 base.Width,
-                base.Height }); ;
+                base.Height });
 
                 if (System.Windows.Forms.FormWindowState.Maximized == this.WindowState)
                 {

@@ -147,21 +147,15 @@ namespace SelroLia.Nesting.Data
 		}
 
 		/// <summary>
-		/// The base class has already moved Begin and End; a mirroring transformation flips Ccw.
+		/// The base class has already moved Begin and End; a mirroring transformation flips Ccw,
+		/// which is what doSwapDirection does.
 		/// </summary>
 		protected override void doApply(Transformation tr)
 		{
 			Center = tr.Apply(Center);
 			Radius *= tr.GetScale();
 			if (tr.IsImproper())
-			{
-				Ccw = !Ccw;
-				Angle = Point.AngleBetween(
-					Begin - Center,
-					End - Center);
-				if (!Ccw)
-					Angle -= 2*Math.PI;
-			}
+				doSwapDirection();
 		}
 
 		public double BeginPhase()

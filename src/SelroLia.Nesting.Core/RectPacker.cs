@@ -708,10 +708,16 @@ namespace SelroLia.Nesting.Core
             var sheetItems = new System.Collections.Generic.List<SheetItem>();
 
             sheetItems.Add(new SheetItem(rest.OwnerSheetLayout.Sheet, rest.OwnerSheetLayout.SheetIndex, rest.Rectangle));
+            int restCount = rest.OwnerSheetLayout.Rests.Count;
             int packedParts = Pack(partItemGroups, sheetItems);
 
+            // With nothing placed, the leftover piece Pack added for the untouched rest is dropped
+            // again, so the layout's rests stay as they were.
             if (packedParts == 0)
+            {
+                rest.OwnerSheetLayout.Rests.RemoveRange(restCount, rest.OwnerSheetLayout.Rests.Count - restCount);
                 return false;
+            }
 
             // The remnant is removed only when at least one part was placed on it. Pack adds its
             // own leftover pieces for whatever is still free on it.
@@ -761,17 +767,18 @@ namespace SelroLia.Nesting.Core
         private bool IsBusinessWaste(Rect rect)
         {
             if (this._guillotineType)
-                return rect.Width > this._params.MinBusinessWasteSize && rect.Height > this._params.MinBusinessWasteSize;
+                return rect.Width >= this._params.MinBusinessWasteSize && rect.Height >= this._params.MinBusinessWasteSize;
             else
-                return rect.Width > this._params.MinBusinessWasteSize;
+                return rect.Width >= this._params.MinBusinessWasteSize;
 
         }
 
         private System.Collections.Generic.List<PartItemGroup> GroupParts(System.Collections.Generic.List<PartItem> partItems)
         {
             var partItemGroups = new System.Collections.Generic.List<PartItemGroup>();
-            // The input list is sorted in place. A new group starts only when the size changes, so
-            // equal sizes with different priorities can fall into separate groups.
+            // The input list is sorted in place. A new group starts when the size or the turn
+            // setting changes, so equal sizes with different priorities can fall into separate
+            // groups.
             partItems.Sort(ComparePartItems);
             Size lastSize = new Size(0, 0);
             PartItemGroup group = null;
@@ -780,15 +787,15 @@ namespace SelroLia.Nesting.Core
                 if (partItemGroups.Count == 0)
                 {
                     lastSize = item.Part.GetSize();
-                    // The turn setting of the group is taken from its first item; the sort puts
-                    // parts that may be turned first among equal sizes.
+                    // The turn setting of the group is taken from its first item; every item of
+                    // the group shares it.
                     group = new PartItemGroup(lastSize, item.Part.DisableTurn);
                     partItemGroups.Add(group);
                     group.Add(item);
                     continue;
                 }
                 var size = item.Part.GetSize();
-                if (size.Width != lastSize.Width || size.Height != lastSize.Height)
+                if (size.Width != lastSize.Width || size.Height != lastSize.Height || item.Part.DisableTurn != group.DisableTurn)
                 {
                     lastSize = size;
                     group = new PartItemGroup(lastSize, item.Part.DisableTurn);

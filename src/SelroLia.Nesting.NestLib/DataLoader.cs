@@ -49,10 +49,9 @@ namespace SelroLia.Nesting.NestLib
                 _parts = partDefs.ToList();
                 foreach (var part in _parts)
                 {
-                    // DisableTurn forces a 360° step, which allows only one orientation; a step of
-                    // 0 falls back to the global RotationStep. For example, AngleStep 0 with
-                    // RotationStep 90 gives 90.
-                    double partAngleStep = part.DisableTurn ? 360 : (part.AngleStep == 0) ? _figureParams.RotationStep : part.AngleStep;
+                    // DisableTurn forces a 360° step, which allows only one orientation; InheritAngle
+                    // takes the global RotationStep, otherwise the part's own step is used.
+                    double partAngleStep = part.DisableTurn ? 360 : part.InheritAngle ? _figureParams.RotationStep : part.AngleStep;
                     // Floors the step at 1° so that a zero or negative value can never reach the
                     // engine.
                     partAngleStep = Math.Max(partAngleStep, 1);

@@ -101,6 +101,19 @@ namespace RenvoRo.Tests.Core
             Assert.DoesNotContain(project.Results.Single().Layouts.SelectMany(l => l.PartPositions), p => p.PartID == giant.ID);
         }
 
+        [Fact]
+        public void NestLibTurnsAPartThatInheritsTheProjectsStepInsteadOfItsOwn()
+        {
+            var project = new Project(ProjectNestingType.FigureCutting);
+            project.FigureParams.CalcLibrary = FigureNestingParameters.CalculationLibrary.NestLib;
+            project.FigureParams.RotationStep = 90;
+            // The part fits only turned; its own step of 60 would not turn it by 90°.
+            project.AddPart(new PartDefinition(Profile.CreateRectProfile(new Rect(0, 0, 120, 15)), PartColor.Red()) { Name = "strip", AngleStep = 60, InheritAngle = true });
+            project.AddSheet(new RectangularSheet(100, 200));
+            Run(project);
+            Assert.Single(project.Results.Single().Layouts.SelectMany(l => l.PartPositions));
+        }
+
         [Theory]
         [InlineData(FigureNestingParameters.CalculationLibrary.AnyShape)]
         [InlineData(FigureNestingParameters.CalculationLibrary.NestLib)]

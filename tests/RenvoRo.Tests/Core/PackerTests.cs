@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using SelroLia.Nesting.Core;
@@ -71,6 +72,45 @@ namespace RenvoRo.Tests.Core
             }
             Assert.Equal(placed.Count, result.TotalPlacedParts);
             Assert.True(result.TotalPlacedParts < result.TotalParts);
+        }
+
+        [Fact]
+        public void APartWithRotationOffIsNeverTurnedBesideATurnablePartOfItsSize()
+        {
+            var parts = Numbered(PartDefinition.CreateRectangularPart("turnable", 100, 600, 1), PartDefinition.CreateRectangularPart("fixed", 100, 600, 1));
+            parts[1].DisableTurn = true;
+            var result = new RectPacker(parts, new[] { new RectangularSheet(1000, 500) { ID = 1 } }, new Defect[0], new GuillotineNestingParameters(), false).PackAll();
+
+            Assert.DoesNotContain(result.Layouts.SelectMany(l => l.PartPositions), p => p.Part.Name == "fixed");
+        }
+
+        [Fact]
+        public void AMoveThatPlacesNothingLeavesTheRestsAsTheyWere()
+        {
+            var parts = Numbered(PartDefinition.CreateRectangularPart("big", 450, 450, 1));
+            var sheets = new[] { new RectangularSheet(1000, 500) { ID = 1 } };
+            var layouts = new RectPacker(parts, sheets, new Defect[0], new GuillotineNestingParameters(), false).PackAll().Layouts;
+            var layout = Assert.Single(layouts);
+            layout.Sheet = sheets[0];
+            var rests = layout.Rests.ToList();
+            var big = layout.PartPositions.Single();
+            var narrow = rests.First(r => Math.Min(r.Rectangle.Width, r.Rectangle.Height) < 450);
+
+            var moved = new RectPacker(parts, sheets, new Defect[0], new GuillotineNestingParameters(), false)
+                .MovePartItems(new List<PartItem> { new PartItem(big.Part, big.PartIndex) { SourceLayout = layout } }, narrow, layouts);
+
+            Assert.False(moved);
+            Assert.Equal(rests, layout.Rests);
+        }
+
+        [Fact]
+        public void CalculateCountsARestAtTheMinimumAsBusinessWaste()
+        {
+            var parts = Numbered(PartDefinition.CreateRectangularPart("a", 420, 500, 1));
+            var nestParams = new GuillotineNestingParameters { MinBusinessWasteSize = 80 };
+            var result = new RectPacker(parts, new[] { new RectangularSheet(500, 500) { ID = 1 } }, new Defect[0], nestParams, false).PackAll();
+
+            Assert.True(result.Layouts.Single().Rests.Single(r => Math.Min(r.Rectangle.Width, r.Rectangle.Height) == 80).BusinessWaste);
         }
 
         [Fact]

@@ -76,9 +76,15 @@ namespace SelroLia.Nesting.CAD
 
             if (!_pool.ContainsKey( path ))
             {
-                // Unlike UpdatePart, construction failures here are not caught and reach the
-                // caller.
-                _pool[path] = new ImportFromFile( path, _projectUnits );
+                try
+                {
+                    _pool[path] = new ImportFromFile( path, _projectUnits );
+                }
+                catch (System.ApplicationException)
+                {
+                    // As in UpdatePart, a file that fails to open yields false.
+                    return false;
+                }
             }
 
             return _pool[path].UpdateSheetFromFile( sheetDef );

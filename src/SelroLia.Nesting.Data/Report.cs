@@ -287,8 +287,7 @@ namespace SelroLia.Nesting.Data
                     else
                     {
                         var bRect = part.Part.GetBoundingRectangle();
-                        // Height comes before width in the size string here.
-                        dims = makeSizeString( bRect.Height, bRect.Width );
+                        dims = makeSizeString( bRect.Width, bRect.Height );
                     }
                     NestedPartInstances.Add( new NestedPartInstance
                     {
@@ -475,7 +474,7 @@ namespace SelroLia.Nesting.Data
                 return false;
             }
 
-            // tablesNames needs at least five entries, and a sixth when guillotine rests exist;
+            // tablesNames needs at least five entries, and a sixth when rests exist;
             // the list order is the section order in the file.
             var allLines = new List<string> { tablesNames[0] };
             allLines.AddRange( MaterialStatistics.Select( x => x.ToString() ) );
@@ -492,10 +491,11 @@ namespace SelroLia.Nesting.Data
             allLines.Add( tablesNames[4] );
             allLines.AddRange( UsedSheetsInstances.Select( x => x.ToString() ) );
 
-            // Linear and figure rests are not written to the text file.
-            if( GuillotineBusinessRests != null && GuillotineBusinessRests.Count > 0 ) {
+            // Only the rests of the project's type are filled.
+            var rests = GuillotineBusinessRests?.Select( x => x.ToString() ) ?? LinearBusinessRests?.Select( x => x.ToString() ) ?? FigureBusinessRests?.Select( x => x.ToString() );
+            if( rests != null && rests.Any() ) {
                 allLines.Add( tablesNames[5] );
-                allLines.AddRange( GuillotineBusinessRests.Select( x => x.ToString() ) );
+                allLines.AddRange( rests );
             }
 
             try {

@@ -423,20 +423,10 @@ namespace SelroLia.Nesting.UI
             sheetsInstances.TableName = Properties.Resources.Str_SheetsInstances;
             tables.Add(sheetsInstances);
 
-            // Linear projects export no rests sheet to the workbook, although the grid still shows
-            // linear rests.
-            if (_isGuillotine)
-            {
-                var businessRests = GetDataTable(gridRests);
-                businessRests.TableName = Properties.Resources.Str_BusinessRests;
-                tables.Add(businessRests);
-            }
-            if (_isFigure)
-            {
-                var businessRests = GetDataTable(gridRests);
-                businessRests.TableName = Properties.Resources.Str_BusinessRests;
-                tables.Add(businessRests);
-            }
+            // The rests grid is filled for every project type.
+            var businessRests = GetDataTable(gridRests);
+            businessRests.TableName = Properties.Resources.Str_BusinessRests;
+            tables.Add(businessRests);
 
             var success = DataTableToExcel.SaveDataTableToFile(tables, filepath);
             if (!success)

@@ -39,7 +39,9 @@ namespace Extensions
                 }
             }
             // The result is stored even when null or empty, replacing whatever the project held
-            // before.
+            // before; SetResult ignores null, so a null result drops it.
+            if (results == null)
+                project.DropResult();
             project.SetResult(results);
             // Runs after SetResult so the visible height is adjusted against the new layouts.
             project.AdjustLinearNestingVisibleHeight(project.LinearVisibleWidth);
@@ -82,6 +84,8 @@ namespace Extensions
                     MessageBox.Show(Resources.Str_NoResultMessage, Resources.Str_NestingTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
 
+            if (results == null)
+                project.DropResult();
             project.SetResult(results);
             return results;
         }

@@ -178,6 +178,23 @@ namespace RenvoRo.Tests.CAD
         }
 
         [Fact]
+        public void UpdatingASheetFromADrawingThatCantBeOpenedGivesFalse()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "renvoro-unreadable.drawing");
+            File.WriteAllText(path, "");
+            try
+            {
+                var sheet = new ContourSheet(Profile.CreateRectProfile(new Rect(0, 0, 100, 50))) { FilePath = path, HatchID = 1 };
+                using (var updating = new ProfileUpdating(Units.mm()))
+                    Assert.False(updating.UpdateSheet(sheet));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void LinesAndTextsOfTheAuxLayersInsideAPartGoWithIt()
         {
             var doc = SelroLia.Application.NewDocument();

@@ -302,6 +302,38 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void TheReportGivesAPartsWidthBeforeItsHeight()
+        {
+            var project = new Project(ProjectNestingType.GuillotineCutting);
+            project.AddPart(PartDefinition.CreateRectangularPart("plate", 200, 100, 1));
+            project.AddSheet(new RectangularSheet(1000, 500));
+            CAD.Sketch.Calculate("CalculateForGuillotineTyp", project);
+            Assert.Equal(string.Format("{0:N2}x{1:N2}", 200, 100), new Report(project).NestedPartInstances.Single().dimensions);
+        }
+
+        [Fact]
+        public void TheReportsTextAndWorkbookHoldTheRestsOfALinearProject()
+        {
+            var project = new Project(ProjectNestingType.LinearCutting);
+            project.AddPart(PartDefinition.CreateLinearPart("rod", 300, 1));
+            project.AddSheet(RectangularSheet.CreateLinearSheet(1000));
+            CAD.Sketch.Calculate("CalculateForLinearTyp", project);
+            using (var report = new ReportForm(project))
+            {
+                report.Show();
+                string txt = Path.Combine(_dir, "r.txt"), xlsx = Path.Combine(_dir, "r.xlsx");
+                using (new Dialogs(Pick(txt, 1)))
+                    Ui.Click(report, "btnExport_Click");
+                using (new Dialogs(Pick(xlsx, 3)))
+                    Ui.Click(report, "btnExport_Click");
+                var title = new ResourceManager("SelroLia.Nesting.UI.Properties.Resources", typeof(ReportForm).Assembly).GetString("Str_BusinessRests");
+                Assert.Equal(string.Format("{0}\t{1:N2}\t1", project.Sheets[0].Name, 700), File.ReadAllLines(txt).SkipWhile(l => l != title).ElementAt(1));
+                using (var book = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(xlsx, false))
+                    Assert.Equal(6, book.WorkbookPart.WorksheetParts.Count());
+            }
+        }
+
+        [Fact]
         public void ExportToCadEndsWithAnErrorBoxWithoutADocument()
         {
             SelroLia.Application.ActiveDocument = null;

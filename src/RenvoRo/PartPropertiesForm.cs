@@ -1030,6 +1030,7 @@ namespace RenvoRo
                 _partAllowOverturnState = new CheckboxMultipleEditState(partAllowOverturn);
             }
 
+            _partDisableTurnState = new CheckboxMultipleEditState(partAllowTurn);
             _partExcludeState = new CheckboxMultipleEditState(partExclude);
             _partColorPickerState = new ColorPickMultipleEditState(partColor);
         }

@@ -177,6 +177,23 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void UntickingAllowRotationForSeveralFigurePartsTurnsItOffForAll()
+        {
+            using (var form = Start())
+            {
+                var project = Project(form);
+                project.AddPart(new PartDefinition(Data.ProjectFileTests.FigureWithArcAndHole(), PartColor.Red()));
+                project.AddPart(new PartDefinition(Data.ProjectFileTests.FigureWithArcAndHole(), PartColor.Red()));
+                Ui.Call(form, "UpdatePartsTableView");
+                Select(Grid(form, "gridViewParts"), 0, 1);
+                // The box starts clear in multi-edit, so it is ticked and then cleared.
+                using (Fill("btnOK_Click", f => { Control<CheckBox>(f, "partAllowTurn").Checked = true; Control<CheckBox>(f, "partAllowTurn").Checked = false; }))
+                    Ui.Click(form, "propertiesToolStripMenuItem_Click");
+                Assert.Equal(new[] { true, true }, project.Parts.Select(p => p.DisableTurn));
+            }
+        }
+
+        [Fact]
         public void OkInThePartDialogWithoutChangesKeepsThePart()
         {
             foreach (var newItem in new[] { null, "newGuillotineItem_Click" })

@@ -38,7 +38,7 @@ namespace RenvoRo {
       if (!_inTxn) { _backupData = _data; _inTxn = true; }
     }
     void IEditableObject.CancelEdit() {
-      if (_inTxn) { _data = _backupData; _inTxn = false; }
+      if (_inTxn) { _inTxn = false; if (!_data.Equals(_backupData)) { _data = _backupData; OnDefectChanged(); } }
     }
     void IEditableObject.EndEdit() {
       if (_inTxn) { _backupData = new DefectData(); _inTxn = false; }

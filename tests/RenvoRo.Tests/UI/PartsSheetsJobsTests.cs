@@ -403,6 +403,25 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void EscOnAnEditedDefectRowBringsTheDefectBack()
+        {
+            using (var form = Start("newGuillotineItem_Click"))
+            {
+                var project = Project(form);
+                Ui.Click(form, "AddSheetButton_Click");
+                Select(Grid(form, "gridViewSheets"), 0);
+                Ui.Click(form, "AddDefectButton_Click");
+                var grid = Grid(form, "gridViewDefects");
+                Type(grid, 0, "X", "5");
+                // Esc on a row that is no longer in cell edit cancels the row's edit through its
+                // binding source, as .NET's grid does; Mono's grid does not pass the key on.
+                ((BindingSource)grid.DataSource).CancelEdit();
+                Assert.Equal("0", grid.Rows[0].Cells["X"].FormattedValue);
+                Assert.Equal(0d, project.GetDefects().Single().Rectangle.Left);
+            }
+        }
+
+        [Fact]
         public void PastingDefectsAddsThemToTheSelectedSheet()
         {
             using (var form = Start("newGuillotineItem_Click"))

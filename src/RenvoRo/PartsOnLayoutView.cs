@@ -49,7 +49,7 @@ namespace RenvoRo
 			foreach (PartOnLayoutProxy p in List)
 			{
 				// Only the first proxy with a matching ID is updated, and only if the project
-				// still holds that part; the row is not re-announced to listeners.
+				// still holds that part; the row is then re-announced to listeners.
 				if (p.GetID() == e.AffectedPartDefinitionID)
 				{
 					PartDefinition part = _project.GetPartByID(e.AffectedPartDefinitionID);
@@ -57,6 +57,7 @@ namespace RenvoRo
 					{
 						p.Name = part.Name;
 						p.PartNotation = part.Notation;
+						OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, List.IndexOf(p)));
 						return;
 					}
 				}

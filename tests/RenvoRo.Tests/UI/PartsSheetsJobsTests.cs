@@ -211,6 +211,24 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void ARenamedPartShowsItsNewNameInThePartsOnLayoutGrid()
+        {
+            using (var form = Start("newGuillotineItem_Click"))
+            {
+                Ui.Click(form, "AddPartButton_Click");
+                Ui.Click(form, "AddSheetButton_Click");
+                using (new Dialogs())
+                    Ui.Click(form, "calculateBtn_Click");
+                var grid = Grid(form, "gridPartsOnLayouts");
+                var changes = new System.Collections.Generic.List<ListChangedType>();
+                ((BindingSource)grid.DataSource).ListChanged += (s, e) => changes.Add(e.ListChangedType);
+                Type(Grid(form, "gridViewParts"), 0, "Name", "Bolt");
+                Assert.Equal(ListChangedType.ItemChanged, Assert.Single(changes));
+                Assert.Equal("Bolt", grid.Rows[0].Cells["Name"].FormattedValue);
+            }
+        }
+
+        [Fact]
         public void PastingPartsAddsTheCopiedRows()
         {
             using (var form = Start("newGuillotineItem_Click"))

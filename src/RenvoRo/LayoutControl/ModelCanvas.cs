@@ -82,14 +82,13 @@ namespace RenvoRo.LayoutControl
         }
 
         /// <summary>
-        /// Always draws in blue whatever colour is passed. Group cuts are two pixels wide and
-        /// single cuts one.
+        /// Draws in the colour passed. Group cuts are two pixels wide and single cuts one.
         /// </summary>
-        public void DrawCut(LineCut cut, Point leftBottomPosition, Color blue)
+        public void DrawCut(LineCut cut, Point leftBottomPosition, Color color)
         {
             // Cut ends are stored relative to the sheet, so the sheet's bottom-left corner is
             // added to place them on the canvas.
-            _painter.DrawLineWithUnscaledBorder(cut.Start + leftBottomPosition, cut.End + leftBottomPosition, Color.Blue, cut.GroupCut ? 2 : 1);
+            _painter.DrawLineWithUnscaledBorder(cut.Start + leftBottomPosition, cut.End + leftBottomPosition, color, cut.GroupCut ? 2 : 1);
            
         }
 

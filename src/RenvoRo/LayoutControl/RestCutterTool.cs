@@ -97,7 +97,7 @@ namespace RenvoRo.LayoutControl
 
         public float CursorRadius => _cursorRadius;
 
-        public Color VerticesColor => _cursorColor;
+        public Color VerticesColor => _verticesColor;
         public Color TouchingCursorColor => _touchingCursorColor;
         public Color CursorColor => _cursorColor;
         public Color BorderColor => _borderColor;

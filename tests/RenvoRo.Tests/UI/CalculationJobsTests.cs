@@ -343,6 +343,40 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void CutsAndPlacedRestCutPointsAreDrawnInTheirOwnColours()
+        {
+            Func<LayoutView, System.Drawing.Bitmap> picture = view =>
+            {
+                var bmp = new System.Drawing.Bitmap(view.Width, view.Height);
+                view.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, view.Width, view.Height));
+                return bmp;
+            };
+            Func<LayoutView, Point> sheet = view => Ui.Get<Point>(Ui.Get<System.Collections.IList>(Model(view), "_sheetPlacements")[0], "_point");
+            using (var form = Calculated("newGuillotineItem_Click", FigureParts))
+            {
+                var view = View(form);
+                var cut = Project(form).Results[0].Layouts.Single().Cuts.First();
+                var onCut = ToView(view, sheet(view) + new Point((cut.Start.X + cut.End.X) / 2, (cut.Start.Y + cut.End.Y) / 2));
+                Press(view, "_showCuts");
+                using (var bmp = picture(view))
+                    Assert.Contains(System.Drawing.Color.LightBlue.ToArgb(), from dx in Enumerable.Range(-1, 3) from dy in Enumerable.Range(-1, 3) select bmp.GetPixel(onCut.X + dx, onCut.Y + dy).ToArgb());
+            }
+            using (var form = Calculated(null, FigureParts))
+            {
+                var view = View(form);
+                var a = ToView(view, sheet(view) + new Point(200, -50));
+                var b = ToView(view, sheet(view) + new Point(200, 250));
+                Press(view, "_cutRests");
+                Mouse(view, "Move", MouseButtons.None, a);
+                Mouse(view, "Click", MouseButtons.Left, a);
+                Mouse(view, "Move", MouseButtons.None, b);
+                // Just below a's centre, clear of the line drawn on to the cursor at b.
+                using (var bmp = picture(view))
+                    Assert.Equal(System.Drawing.Color.DarkGray.ToArgb(), bmp.GetPixel(a.X, a.Y + 2).ToArgb());
+            }
+        }
+
+        [Fact]
         public void ClicksAndADoubleClickCutARestInTwo()
         {
             using (var form = Calculated(null, p => { FigureParts(p); p.FigureParams.PartDistance = 5; }))

@@ -177,6 +177,23 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void UntickingAllowRotationForSeveralFigurePartsTurnsItOffForAll()
+        {
+            using (var form = Start())
+            {
+                var project = Project(form);
+                project.AddPart(new PartDefinition(Data.ProjectFileTests.FigureWithArcAndHole(), PartColor.Red()));
+                project.AddPart(new PartDefinition(Data.ProjectFileTests.FigureWithArcAndHole(), PartColor.Red()));
+                Ui.Call(form, "UpdatePartsTableView");
+                Select(Grid(form, "gridViewParts"), 0, 1);
+                // The box starts clear in multi-edit, so it is ticked and then cleared.
+                using (Fill("btnOK_Click", f => { Control<CheckBox>(f, "partAllowTurn").Checked = true; Control<CheckBox>(f, "partAllowTurn").Checked = false; }))
+                    Ui.Click(form, "propertiesToolStripMenuItem_Click");
+                Assert.Equal(new[] { true, true }, project.Parts.Select(p => p.DisableTurn));
+            }
+        }
+
+        [Fact]
         public void OkInThePartDialogWithoutChangesKeepsThePart()
         {
             foreach (var newItem in new[] { null, "newGuillotineItem_Click" })
@@ -191,6 +208,24 @@ namespace RenvoRo.Tests.UI
                         Ui.Click(form, "propertiesToolStripMenuItem_Click");
                     Assert.Equal((3u, false, 1, true), (part.Priority, part.DisableTurn, part.Count, part.OverturnAllowed));
                 }
+        }
+
+        [Fact]
+        public void ARenamedPartShowsItsNewNameInThePartsOnLayoutGrid()
+        {
+            using (var form = Start("newGuillotineItem_Click"))
+            {
+                Ui.Click(form, "AddPartButton_Click");
+                Ui.Click(form, "AddSheetButton_Click");
+                using (new Dialogs())
+                    Ui.Click(form, "calculateBtn_Click");
+                var grid = Grid(form, "gridPartsOnLayouts");
+                var changes = new System.Collections.Generic.List<ListChangedType>();
+                ((BindingSource)grid.DataSource).ListChanged += (s, e) => changes.Add(e.ListChangedType);
+                Type(Grid(form, "gridViewParts"), 0, "Name", "Bolt");
+                Assert.Equal(ListChangedType.ItemChanged, Assert.Single(changes));
+                Assert.Equal("Bolt", grid.Rows[0].Cells["Name"].FormattedValue);
+            }
         }
 
         [Fact]
@@ -382,6 +417,25 @@ namespace RenvoRo.Tests.UI
                 Assert.DoesNotContain(defect, project.GetDefects());
                 Assert.Single(sheet.GetDefects());
                 Assert.Equal(1, grid.RowCount);
+            }
+        }
+
+        [Fact]
+        public void EscOnAnEditedDefectRowBringsTheDefectBack()
+        {
+            using (var form = Start("newGuillotineItem_Click"))
+            {
+                var project = Project(form);
+                Ui.Click(form, "AddSheetButton_Click");
+                Select(Grid(form, "gridViewSheets"), 0);
+                Ui.Click(form, "AddDefectButton_Click");
+                var grid = Grid(form, "gridViewDefects");
+                Type(grid, 0, "X", "5");
+                // Esc on a row that is no longer in cell edit cancels the row's edit through its
+                // binding source, as .NET's grid does; Mono's grid does not pass the key on.
+                ((BindingSource)grid.DataSource).CancelEdit();
+                Assert.Equal("0", grid.Rows[0].Cells["X"].FormattedValue);
+                Assert.Equal(0d, project.GetDefects().Single().Rectangle.Left);
             }
         }
 

@@ -301,13 +301,6 @@ namespace RenvoRo
                 toDOCsProjectMenuItem.Enabled = false;
             }
 
-            // These items are hidden and disabled whatever DOCsGateway reports, so the DOCsEnable
-            // check above has no visible effect.
-            fromDOCsProjectMenuItem.Visible = false;
-            fromDOCsProjectMenuItem.Enabled = false;
-            toDOCsProjectMenuItem.Visible = false;
-            toDOCsProjectMenuItem.Enabled = false;
-
             // A project is built only when the caller passes null, as the parameterless-project
             // constructor does; the figure prototype is then used.
             if (project == null)

@@ -99,6 +99,23 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void TheDocsItemsShowWhenDocsIsInstalled()
+        {
+            // The key DOCsGateway.DOCsEnable reads; Mono keeps it in its own registry.
+            const string docs = @"SOFTWARE\Wow6432Node\Top Systems\T-FLEX DOCs 15\Rus";
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(docs).Dispose();
+            try
+            {
+                using (var form = Ui.ShowProjectForm())
+                {
+                    Assert.True(Ui.Get<ToolStripMenuItem>(form, "fromDOCsProjectMenuItem").Available);
+                    Assert.True(Ui.Get<ToolStripMenuItem>(form, "toDOCsProjectMenuItem").Available);
+                }
+            }
+            finally { Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(docs); }
+        }
+
+        [Fact]
         public void SaveAsSaveAndOpenKeepTheProjectInItsFile()
         {
             var path = Path.Combine(_dir, "job.renvoro");

@@ -1022,7 +1022,8 @@ namespace RenvoRo
 
             if (commitEdit)
             {
-                // Rotation and overturn checks are synced before the edit is committed.
+                // Committed first, so the header checks below read the parts it has changed.
+                gridViewParts.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 if (needRotationFix)
                 {
                     SyncRotationCheck();
@@ -1031,8 +1032,6 @@ namespace RenvoRo
                 {
                     SyncOverturnCheck();
                 }
-
-                gridViewParts.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
 using SelroLia.Nesting.Data;
 using Xunit;
 
@@ -191,6 +192,26 @@ namespace RenvoRo.Tests.UI
                         Ui.Click(form, "propertiesToolStripMenuItem_Click");
                     Assert.Equal((3u, false, 1, true), (part.Priority, part.DisableTurn, part.Count, part.OverturnAllowed));
                 }
+        }
+
+        [Fact]
+        public void TheTurnHeaderFollowsThePartsOnTheClick()
+        {
+            using (var form = Start())
+            {
+                Ui.Click(form, "AddPartButton_Click");
+                Ui.Click(form, "AddPartButton_Click");
+                var grid = Grid(form, "gridViewParts");
+                var cell = grid.Rows[0].Cells["Turn"];
+                grid.CurrentCell = cell;
+                foreach (var state in new[] { CheckBoxState.MixedNormal, CheckBoxState.CheckedNormal })
+                {
+                    // A click toggles the box; Mono never raises the dirty-state event, so it is raised here.
+                    Ui.Call(cell, "OnContentClick", new DataGridViewCellEventArgs(cell.ColumnIndex, 0));
+                    Ui.Call(form, "gridViewParts_CurrentCellDirtyStateChanged", grid, System.EventArgs.Empty);
+                    Assert.Equal(state, Ui.Get<CheckBoxState?>(grid.Columns["Turn"].HeaderCell, "_state"));
+                }
+            }
         }
 
         [Fact]

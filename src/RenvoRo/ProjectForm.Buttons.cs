@@ -481,11 +481,10 @@ namespace RenvoRo
             }
 
             Export export = new Export(exportSettings, _currentProject.ProjectType, GetProjectUnits(), filepath);
-            // A failed export is reported but not aborted. In file mode SaveAndClose still runs,
-            // and in host mode the document is still handed back.
             if (!export.ExportProjectResults(_currentProject))
             {
                 ShowErrorBox(Resources.Str_ExportError);
+                return;
             }
 
             if (!_exportToFile)

@@ -332,6 +332,21 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void AFailedExportToCadHandsNoDocumentBack()
+        {
+            // In host mode, where the document goes back to the plug-in; nothing calculated, the export fails.
+            using (var form = new ProjectForm(false, new Project(ProjectNestingType.GuillotineCutting), false, false))
+            using (var d = new Dialogs(f => { if (f is ExportToCadForm) Ui.Click(f, "OK_Click"); return DialogResult.OK; }))
+            {
+                form.Show();
+                Ui.Click(form, "toSELROLIABtn_Click");
+                Assert.Equal(Box("Str_ExportError"), d.Shown.Last());
+                Assert.Null(form.ExportResult);
+                Assert.True(form.Visible);
+            }
+        }
+
+        [Fact]
         public void HelpGoesToTheCadHelpAndAboutShowsTheVersion()
         {
             var asked = typeof(HelpOpener).GetField("_showMainHelp", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -455,7 +455,7 @@ namespace RenvoRo
 							if (sheetDef[0] == null)
 								_sheetControl.Reset();
 							else
-								_sheetControl.ShowSheet(sheetDef[0], _currentProject.IsLinearType());
+								_sheetControl.ShowSheet(_currentProject.GetSheetByID(sheet.ID), _currentProject.IsLinearType());
 						}
 					}
 				}

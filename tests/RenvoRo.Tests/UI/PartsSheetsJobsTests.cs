@@ -364,6 +364,21 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void ThePreviewKeepsTheDefectsOfASheetAfterItsPropertiesDialog()
+        {
+            using (var form = Start("newGuillotineItem_Click"))
+            {
+                Ui.Click(form, "AddSheetButton_Click");
+                Select(Grid(form, "gridViewSheets"), 0);
+                Ui.Click(form, "AddDefectButton_Click");
+                using (Fill("okButton_Click", f => { }))
+                    Ui.Click(form, "sheetPropertiesToolStripMenuItem_Click");
+                var shown = Assert.Single(Ui.Get<System.Collections.Generic.List<SheetDefinition>>(Ui.Get<SheetControl>(form, "_sheetControl"), "_sheets"));
+                Assert.Single(((RectangularSheet)shown).GetDefects());
+            }
+        }
+
+        [Fact]
         public void PastingSheetsAddsTheCopiedRows()
         {
             using (var form = Start("newGuillotineItem_Click"))

@@ -54,11 +54,12 @@ namespace RenvoRo
                 linMinimalBusinessWasteSize.Text = formString(_currentProject.GuillotineParams.MinBusinessWasteSize);
 
                 // A non-positive visible width is replaced by 10 and written back to the project,
-                // so the numeric control and the part control always get a positive width.
+                // so the numeric control and both previews always get a positive width.
                 if (_currentProject.LinearVisibleWidth <= 0)
                     _currentProject.LinearVisibleWidth = 10;
                 linVisibleWidth.Value = Convert.ToDecimal(_currentProject.LinearVisibleWidth);
                 _partControl.LinearPartWidth = _currentProject.LinearVisibleWidth;
+                _sheetControl.LinearSheetWidth = _currentProject.LinearVisibleWidth;
             }
             else if (_currentProject.IsGuillotineType())
             {

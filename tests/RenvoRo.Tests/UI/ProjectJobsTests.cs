@@ -170,6 +170,19 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void AnOpenedLinearProjectGivesItsVisibleWidthToBothPreviews()
+        {
+            var path = Path.Combine(_dir, "bars.renvoro");
+            Assert.True(new Project(ProjectNestingType.LinearCutting) { LinearVisibleWidth = 25 }.SaveToFile(path));
+            using (var form = Ui.ShowProjectForm())
+            {
+                Open(form, path);
+                Assert.Equal(25, Ui.Get<PartControl>(form, "_partControl").LinearPartWidth);
+                Assert.Equal(25, Ui.Get<SheetControl>(form, "_sheetControl").LinearSheetWidth);
+            }
+        }
+
+        [Fact]
         public void PartsAndSheetsWithDefectsAreImportedFromAnotherProjectFile()
         {
             var path = Path.Combine(_dir, "source.renvoro");

@@ -637,7 +637,8 @@ namespace RenvoRo
 
 		/// <summary>
 		/// Contour sheets are refreshed from their source profiles. A sheet that updates
-		/// successfully is removed from the change tracker. Other sheet types are skipped.
+		/// successfully is removed from the change tracker and marks the project changed, as the
+		/// parts grid does. Other sheet types are skipped.
 		/// </summary>
 		private void updateSheetToolStripMenuItem_Click(object sender, EventArgs e)
 		{
@@ -654,6 +655,8 @@ namespace RenvoRo
                         bool result = updater.UpdateSheet(sheetDefinition as ContourSheet);
                         if (result && _changedSheetsTracker != null)
                             _changedSheetsTracker.Remove(sheetDefinition.ID);
+                        if (result)
+                            _currentProject.SetChanged();
                     }
                 }
             }

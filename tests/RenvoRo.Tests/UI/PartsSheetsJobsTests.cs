@@ -379,6 +379,31 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void UpdatingAContourSheetFromItsDrawingMarksTheProjectChanged()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "renvoro-sheet-update.grb");
+            var doc = SelroLia.Application.NewDocument();
+            CAD.Sketch.Polygon(doc, 0, 0, 200, 0, 200, 100, 0, 100);
+            doc.SaveAs(path);
+            try
+            {
+                using (var form = Start())
+                {
+                    var project = Project(form);
+                    // A contour sheet comes from a drawing; here it is imported directly.
+                    using (var importing = new SelroLia.Nesting.CAD.AreasImporting("", Units.mm()))
+                        project.AddSheet(importing.ImportAreasAsSheets(path).Single());
+                    Ui.Call(form, "UpdateSheetsTableView");
+                    Select(Grid(form, "gridViewSheets"), 0);
+                    MarkSaved(project);
+                    Ui.Click(form, "updateSheetToolStripMenuItem_Click");
+                    Assert.True(project.Changed);
+                }
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
         public void PastingSheetsAddsTheCopiedRows()
         {
             using (var form = Start("newGuillotineItem_Click"))

@@ -481,11 +481,10 @@ namespace RenvoRo
             }
 
             Export export = new Export(exportSettings, _currentProject.ProjectType, GetProjectUnits(), filepath);
-            // A failed export is reported but not aborted. In file mode SaveAndClose still runs,
-            // and in host mode the document is still handed back.
             if (!export.ExportProjectResults(_currentProject))
             {
                 ShowErrorBox(Resources.Str_ExportError);
+                return;
             }
 
             if (!_exportToFile)
@@ -1022,7 +1021,8 @@ namespace RenvoRo
 
             if (commitEdit)
             {
-                // Rotation and overturn checks are synced before the edit is committed.
+                // Committed first, so the header checks below read the parts it has changed.
+                gridViewParts.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 if (needRotationFix)
                 {
                     SyncRotationCheck();
@@ -1031,8 +1031,6 @@ namespace RenvoRo
                 {
                     SyncOverturnCheck();
                 }
-
-                gridViewParts.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
         }
 

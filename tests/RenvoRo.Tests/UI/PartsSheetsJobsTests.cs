@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
 using SelroLia.Nesting.Data;
 using Xunit;
 
@@ -229,6 +230,26 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void TheTurnHeaderFollowsThePartsOnTheClick()
+        {
+            using (var form = Start())
+            {
+                Ui.Click(form, "AddPartButton_Click");
+                Ui.Click(form, "AddPartButton_Click");
+                var grid = Grid(form, "gridViewParts");
+                var cell = grid.Rows[0].Cells["Turn"];
+                grid.CurrentCell = cell;
+                foreach (var state in new[] { CheckBoxState.MixedNormal, CheckBoxState.CheckedNormal })
+                {
+                    // A click toggles the box; Mono never raises the dirty-state event, so it is raised here.
+                    Ui.Call(cell, "OnContentClick", new DataGridViewCellEventArgs(cell.ColumnIndex, 0));
+                    Ui.Call(form, "gridViewParts_CurrentCellDirtyStateChanged", grid, System.EventArgs.Empty);
+                    Assert.Equal(state, Ui.Get<CheckBoxState?>(grid.Columns["Turn"].HeaderCell, "_state"));
+                }
+            }
+        }
+
+        [Fact]
         public void PastingPartsAddsTheCopiedRows()
         {
             using (var form = Start("newGuillotineItem_Click"))
@@ -375,6 +396,46 @@ namespace RenvoRo.Tests.UI
                 Assert.Equal(new[] { "Plate", "Sheet 2" }, project.Sheets.Select(s => s.Name));
                 Assert.Equal(new[] { "6", "6" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Count"].FormattedValue));
             }
+        }
+
+        [Fact]
+        public void ThePreviewKeepsTheDefectsOfASheetAfterItsPropertiesDialog()
+        {
+            using (var form = Start("newGuillotineItem_Click"))
+            {
+                Ui.Click(form, "AddSheetButton_Click");
+                Select(Grid(form, "gridViewSheets"), 0);
+                Ui.Click(form, "AddDefectButton_Click");
+                using (Fill("okButton_Click", f => { }))
+                    Ui.Click(form, "sheetPropertiesToolStripMenuItem_Click");
+                var shown = Assert.Single(Ui.Get<System.Collections.Generic.List<SheetDefinition>>(Ui.Get<SheetControl>(form, "_sheetControl"), "_sheets"));
+                Assert.Single(((RectangularSheet)shown).GetDefects());
+            }
+        }
+
+        [Fact]
+        public void UpdatingAContourSheetFromItsDrawingMarksTheProjectChanged()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "renvoro-sheet-update.grb");
+            var doc = SelroLia.Application.NewDocument();
+            CAD.Sketch.Polygon(doc, 0, 0, 200, 0, 200, 100, 0, 100);
+            doc.SaveAs(path);
+            try
+            {
+                using (var form = Start())
+                {
+                    var project = Project(form);
+                    // A contour sheet comes from a drawing; here it is imported directly.
+                    using (var importing = new SelroLia.Nesting.CAD.AreasImporting("", Units.mm()))
+                        project.AddSheet(importing.ImportAreasAsSheets(path).Single());
+                    Ui.Call(form, "UpdateSheetsTableView");
+                    Select(Grid(form, "gridViewSheets"), 0);
+                    MarkSaved(project);
+                    Ui.Click(form, "updateSheetToolStripMenuItem_Click");
+                    Assert.True(project.Changed);
+                }
+            }
+            finally { File.Delete(path); }
         }
 
         [Fact]

@@ -99,6 +99,23 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void TheDocsItemsShowWhenDocsIsInstalled()
+        {
+            // The key DOCsGateway.DOCsEnable reads; Mono keeps it in its own registry.
+            var docs = (string)typeof(SelroLia.Nesting.DOCs.DOCsGateway).GetField("_docsRegistryPath", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(docs).Dispose();
+            try
+            {
+                using (var form = Ui.ShowProjectForm())
+                {
+                    Assert.True(Ui.Get<ToolStripMenuItem>(form, "fromDOCsProjectMenuItem").Available);
+                    Assert.True(Ui.Get<ToolStripMenuItem>(form, "toDOCsProjectMenuItem").Available);
+                }
+            }
+            finally { Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(docs); }
+        }
+
+        [Fact]
         public void SaveAsSaveAndOpenKeepTheProjectInItsFile()
         {
             var path = Path.Combine(_dir, "job.renvoro");
@@ -149,6 +166,19 @@ namespace RenvoRo.Tests.UI
                 Ui.Call(form, "ProjectForm_DragDrop", form, drop);
                 Assert.Equal("dropped", Current(form).Name);
                 Assert.Equal(path, Ui.Get<string>(form, "_projectFilepath"));
+            }
+        }
+
+        [Fact]
+        public void AnOpenedLinearProjectGivesItsVisibleWidthToBothPreviews()
+        {
+            var path = Path.Combine(_dir, "bars.renvoro");
+            Assert.True(new Project(ProjectNestingType.LinearCutting) { LinearVisibleWidth = 25 }.SaveToFile(path));
+            using (var form = Ui.ShowProjectForm())
+            {
+                Open(form, path);
+                Assert.Equal(25, Ui.Get<PartControl>(form, "_partControl").LinearPartWidth);
+                Assert.Equal(25, Ui.Get<SheetControl>(form, "_sheetControl").LinearSheetWidth);
             }
         }
 
@@ -343,6 +373,21 @@ namespace RenvoRo.Tests.UI
                 Ui.Click(form, "toSELROLIABtn_Click");
                 Assert.Equal(2, d.Shown.Count);
                 Assert.Equal(Box("Str_MissingActiveDocumentErr"), d.Shown[1]);
+            }
+        }
+
+        [Fact]
+        public void AFailedExportToCadHandsNoDocumentBack()
+        {
+            // In host mode, where the document goes back to the plug-in; nothing calculated, the export fails.
+            using (var form = new ProjectForm(false, new Project(ProjectNestingType.GuillotineCutting), false, false))
+            using (var d = new Dialogs(f => { if (f is ExportToCadForm) Ui.Click(f, "OK_Click"); return DialogResult.OK; }))
+            {
+                form.Show();
+                Ui.Click(form, "toSELROLIABtn_Click");
+                Assert.Equal(Box("Str_ExportError"), d.Shown.Last());
+                Assert.Null(form.ExportResult);
+                Assert.True(form.Visible);
             }
         }
 

@@ -856,9 +856,8 @@ namespace RenvoRo
             if (!_updateProjectParamaters)
                 return;
 
-            // The margin is parsed from the linear offset field's text, keeping the previous
-            // margin when that text does not parse.
-            _currentProject.FigureParams.MaterialMargin = ParseNumbers.GetDouble(linOffset.Text, _currentProject.FigureParams.MaterialMargin);
+            // The previous margin is kept when the text does not parse.
+            _currentProject.FigureParams.MaterialMargin = ParseNumbers.GetDouble(figCollarWidthValue.Text, _currentProject.FigureParams.MaterialMargin);
             _currentProject.SetChanged();
         }
 

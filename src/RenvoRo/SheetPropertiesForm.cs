@@ -381,7 +381,11 @@ namespace RenvoRo
 						SyncRectangleSheets();
 						break;
 					case Mode.EditFigure:
-						SyncFigureSheets();
+						// The size fields are enabled only when every sheet is rectangular.
+						if (sheetWidth.Enabled)
+							SyncRectangleSheets();
+						else
+							SyncFigureSheets();
 						break;
 				}
 			}

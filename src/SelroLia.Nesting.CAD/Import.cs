@@ -714,7 +714,8 @@ namespace SelroLia.Nesting.CAD
                 }
             }
         
-            SetOrientation(result);
+            if (result.Contours.Count > 0)
+                SetOrientation(result);
         
             return result;
         }

@@ -730,11 +730,11 @@ namespace SelroLia.Nesting.Core
                 if (!partItem.Placed)
                     continue;
 
-                // The part is found in its source layout by part ID and index, and only the first
-                // match is removed; its bounding rectangle then becomes a leftover piece there.
+                // The part is found in its source layout by part ID, index and stock flag, and only
+                // the first match is removed; its bounding rectangle then becomes a leftover piece there.
                 foreach (PartPosition partPos in partItem.SourceLayout.PartPositions)
                 {
-                    if (partPos.Part.ID == partItem.Part.ID && partPos.PartIndex == partItem.Index)
+                    if (partPos.Part.ID == partItem.Part.ID && partPos.PartIndex == partItem.Index && partPos.PlacedInStock == partItem.ToStock)
                     {
                         partItem.SourceLayout.RemovePartPlacement(partPos);
                         Rect partRect = partPos.GetBoundingRect();

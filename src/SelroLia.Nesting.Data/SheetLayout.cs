@@ -117,24 +117,22 @@ namespace SelroLia.Nesting.Data
         public void AddFigureRest(SheetFigureRest rest)
         {
             if (rest == null) return;
-            // This throws when FigureRests has not been assigned.
-            FigureRests.Add(rest);
+            (FigureRests ?? (FigureRests = new List<SheetFigureRest>())).Add(rest);
         }
 
         /// <summary>
         /// Every existing cut that touches the new one is merged into it and removed from the list.
-        /// The merged cut is added only if both of its ends lie inside the sheet.
+        /// The merged cut is added only if both of its ends lie inside the sheet; otherwise the
+        /// list stays as it was.
         /// </summary>
         public bool AddCut(LineCut cut)
         {
             if (cut == null) return false;
             var combined = Cuts.Where(x => x.Intersects(cut))
                                .Aggregate(cut, (x, y) => LineCut.Merge(x, y));
+            if (!SheetBoundRect.Contains(combined.Start) || !SheetBoundRect.Contains(combined.End)) return false;
             Cuts = Cuts.Where(x => !x.Intersects(cut)).ToList();
             cut = combined;
-            // If the merged cut leaves the sheet, the old intersecting cuts are already removed
-            // and are not put back.
-            if (!SheetBoundRect.Contains(cut.Start) || !SheetBoundRect.Contains(cut.End)) return false;
             Cuts.Add(cut);
             return true;
         }

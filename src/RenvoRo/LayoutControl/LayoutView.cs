@@ -213,7 +213,7 @@ namespace RenvoRo.LayoutControl
             {
                 // Each item records its source layout, taken from the first result set by sheet ID
                 // and index.
-                PartItem partItem = new PartItem(partPos.Part, partPos.PartIndex) {SourceLayout = _currentProject.Results[0].GetSheetLayout(partPos.SheetID, partPos.SheetIndex)};
+                PartItem partItem = new PartItem(partPos.Part, partPos.PartIndex, partPos.PlacedInStock) {SourceLayout = _currentProject.Results[0].GetSheetLayout(partPos.SheetID, partPos.SheetIndex)};
                 partItemList.Add(partItem);
             }
 

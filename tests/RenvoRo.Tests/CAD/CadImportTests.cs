@@ -169,10 +169,13 @@ namespace RenvoRo.Tests.CAD
             new ContourSegment(contour, new LineGeometry(0, 0, 10, 0));
             new ContourSegment(contour, new LineGeometry(10, 0, 10, 10));
             new ContourSegment(contour, new LineGeometry(10, 10, 5, 10));
+            // A lone straight segment gives no contour at all: the area is skipped without a message.
+            var line = new Area(doc);
+            new ContourSegment(line.AppendContour(), new LineGeometry(0, 20, 10, 20));
 
             using (var d = new Dialogs())
             {
-                Assert.Empty(new Import(doc, Units.mm(), "", "", "").ImportAreasAsParts(new List<Area> { area }));
+                Assert.Empty(new Import(doc, Units.mm(), "", "", "").ImportAreasAsParts(new List<Area> { area, line }));
                 Assert.Single(d.Shown);
             }
         }

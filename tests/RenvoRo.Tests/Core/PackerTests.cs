@@ -104,6 +104,17 @@ namespace RenvoRo.Tests.Core
         }
 
         [Fact]
+        public void ACutWhoseMergeWouldLeaveTheSheetKeepsTheCutsItTouches()
+        {
+            var layout = new SheetLayout(1, 0, new Rect(100, 100), 10000, "");
+            var inside = new LineCut(new Point(0, 50), new Point(60, 50));
+            Assert.True(layout.AddCut(inside));
+
+            Assert.False(layout.AddCut(new LineCut(new Point(50, 50), new Point(120, 50))));
+            Assert.Equal(new[] { inside }, layout.Cuts);
+        }
+
+        [Fact]
         public void CalculateCountsARestAtTheMinimumAsBusinessWaste()
         {
             var parts = Numbered(PartDefinition.CreateRectangularPart("a", 420, 500, 1));

@@ -263,6 +263,33 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void AMovedStockCopyStaysForStockAndItsOrdinaryTwinStays()
+        {
+            using (var form = Calculated("newGuillotineItem_Click", p =>
+            {
+                p.AddPart(PartDefinition.CreateRectangularPart("big", 60, 60, 2));
+                var small = PartDefinition.CreateRectangularPart("small", 30, 30, 1);
+                small.CountToStock = 1;
+                p.AddPart(small);
+                p.AddSheet(new RectangularSheet(100, 100)).Count = 2;
+            }))
+            {
+                var view = View(form);
+                Grid(form, "gridViewLayouts").SelectAll();
+                var layouts = Project(form).Results[0].Layouts;
+                var from = layouts.Single(l => l.PartPositions.Count == 3);
+                var to = layouts.Single(l => l != from);
+                var stock = from.PartPositions.Single(x => x.Part.Name == "small" && x.PlacedInStock);
+                var rest = to.Rests.First(r => r.Rectangle.Width >= 30 && r.Rectangle.Height >= 30);
+
+                Drag(view, MouseButtons.Left, Centre(view, stock), Find(view, p => Ui.Call(Model(view), "FindGuillotineRest", p) == rest));
+
+                Assert.False(from.PartPositions.Single(x => x.Part.Name == "small").PlacedInStock);
+                Assert.True(to.PartPositions.Single(x => x.Part.Name == "small").PlacedInStock);
+            }
+        }
+
+        [Fact]
         public void AFigurePartMovesWithinItsSheetOnlyOntoFreeSpaceAndTheWarningsFollow()
         {
             using (var form = Calculated(null, p =>

@@ -399,6 +399,20 @@ namespace RenvoRo.Tests.UI
         }
 
         [Fact]
+        public void SeveralRectangularSheetsOfAFigureProjectTakeTheSizeEnteredForAll()
+        {
+            using (var form = Start())
+            {
+                Ui.Click(form, "AddSheetButton_Click");
+                Ui.Click(form, "AddSheetButton_Click");
+                Select(Grid(form, "gridViewSheets"), 0, 1);
+                using (Fill("okButton_Click", f => Control<TextBox>(f, "sheetWidth").Text = "250"))
+                    Ui.Click(form, "sheetPropertiesToolStripMenuItem_Click");
+                Assert.Equal(new[] { 250d, 250d }, Project(form).Sheets.Select(s => ((RectangularSheet)s).Width));
+            }
+        }
+
+        [Fact]
         public void ThePreviewKeepsTheDefectsOfASheetAfterItsPropertiesDialog()
         {
             using (var form = Start("newGuillotineItem_Click"))
